@@ -1,0 +1,120 @@
+using FeserWard.Controls;
+using FirstFloor.ModernUI.Presentation;
+using FirstFloor.ModernUI.Windows.Controls;
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows;
+using ObroTia.Resources;
+using System.Windows.Controls;
+
+namespace ObroTia
+{
+    /// <summary>
+    /// Interaction logic for MainWindow.xaml
+    /// </summary>
+    public partial class MainWindow : ModernWindow
+    {
+        public IIntelliboxResultsProvider LinqToEntitiesProvider { get; private set; }
+
+        TextWriter oldOut = Console.Out;
+
+        public static FirstFloor.ModernUI.Windows.Controls.BBCodeBlock textoCaminhoArquivoStatusPanel;
+        FileStream ostrm;
+        StreamWriter writer;
+
+        public MainWindow()
+        {
+            InitializeComponent();
+            this.LinqToEntitiesProvider = new SearchProvider();            
+
+            var appearanceViewModel = App.CurrentAppearanceViewModel;
+
+            try
+            {
+                // if directory does not exist, create it
+                if (!Directory.Exists(ConfigurationManager.path_arquivo_log))
+                {
+                    Directory.CreateDirectory(ConfigurationManager.path_arquivo_log);
+                }
+
+                File.WriteAllText(ConfigurationManager.path_arquivo_log + "log_programador.txt", string.Empty);
+                ostrm = new FileStream(ConfigurationManager.path_arquivo_log + "log_programador.txt", FileMode.OpenOrCreate, FileAccess.Write);
+                writer = new StreamWriter(ostrm);
+            }
+            catch (Exception err)
+            {
+                Console.WriteLine("Cannot open log_programador.txt for writing");
+                Console.WriteLine(err.Message);
+                return;
+            }
+            Console.SetOut(writer);
+            Console.SetError(writer);
+
+            ObroTia.Resources.ConfigurationManager.inicializaTimerCalendario();
+        }
+
+        protected override void OnClosed(EventArgs e)
+        {
+            ObroTia.Resources.Utils.growlNotifications.Close();
+
+            Console.SetOut(oldOut);
+            if (writer != null)
+                writer.Close();
+            if (ostrm != null)
+                ostrm.Close();
+
+            ObroTia.Resources.ConfigurationManager.conexao.ReleaseInterface();
+
+            base.OnClosed(e);
+        }
+
+        private void ModernWindow_Activated(object sender, EventArgs e)
+        {
+            if (((StackPanel)ObroTia.Resources.Utils.FindChild<StackPanel>(Application.Current.MainWindow, "LoadingPanel")).Visibility == Visibility.Visible)
+            {
+                return;
+            }
+
+            ObroTia.Resources.ConfigurationManager.telaModal(false);
+        }
+
+        private void ModernWindow_Deactivated(object sender, EventArgs e)
+        {
+            if ( IsAnyModalOpened() )
+            {
+                ObroTia.Resources.ConfigurationManager.telaModal(true);
+            }
+        }
+
+        public bool IsAnyModalOpened()
+        {
+            return Application.Current.Windows.OfType<Window>().Any(IsModal);
+        }
+        public bool IsModal(Window window)
+        {
+            FieldInfo fieldInfo = typeof(Window).GetField("_showingAsDialog", BindingFlags.NonPublic | BindingFlags.Instance);
+            return fieldInfo != null && (bool)fieldInfo.GetValue(window);
+        }
+
+        private void ModernWindow_SizeChanged(object sender, SizeChangedEventArgs e)
+        {
+            ObroTia.Resources.ConfigurationManager.menuVisivelEhLateral = (this.ActualWidth < 950);
+
+            if (!ObroTia.Resources.ConfigurationManager.menuVisivel)
+            {
+                return;
+            }
+
+            if (this.ActualWidth < 950)
+            {
+                ObroTia.Resources.ConfigurationManager.expandirMenu(true);
+            }
+            else
+            {
+                ObroTia.Resources.ConfigurationManager.expandirMenu(false);
+            }
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace ObroTia.Model
+{
+    public class HorariosOperadoraModel : PropertyChangedBase
+    {
+        public int indice { get; set; }
+
+        public HorariosOperadoraModel()
+        {
+
+        }
+    }
+}

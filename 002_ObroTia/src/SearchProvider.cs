@@ -1,0 +1,255 @@
+using FeserWard.Controls;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+
+namespace ObroTia
+{
+    public class SearchProvider : IIntelliboxResultsProvider
+    {
+        string[] itens = {"Nova Programação", //Arquivo
+                            "Ler Programação",
+                            "Salvar Programação",
+                            "Programações Alteradas",
+                            "Agenda Geral", //Agenda
+                            "Agenda Particular", //Ramal
+                            "Programação de Ramal",
+                            "Acesso a agenda de uso restrito",
+                            "Ramal com proteção de dados",
+                            "Acoplamento direto (Ramal Internet)",
+                            "Acesso a ramal de dados",
+                            "Não perturbe",
+                            "Recebe chamada externa direta",
+                            "Hotline",
+                            "Tempo de retenção de chamada",
+                            "Reconhecimento de Flash",
+                            "Rechamada Automática",
+                            "Ramal econômico",
+                            "Desvio – Se não atende",
+                            "Desvio – Se ocupado",
+                            "Desvio – Sempre",
+                            "Siga-me externo",
+                            "Categorias de ramal",
+                            "Acesso a Rota",
+                            "Rota Automática",
+                            "Recebe externa",
+                            "Acesso interno",
+                            "Identificação de Assinante",
+                            "Atuação externa",
+                            "Acesso a Porteiro",
+                            "Toque diferenciado",
+                            "Intercalação",
+                            "Acesso Externo Ramal",
+                            "Cadeado",
+                            "Despertador",
+                            "Grupo de Ramais",
+                            "Grupo Chefe-Secretária",
+                            "Código Particular",
+                            "Plano de Numeração",
+                            "Ramal Econômico",
+                            "Ramal de Emergência",
+                            "Rotas Especiais",
+                            "Teclas das TI´s",
+                            "Programação de Linha/Tronco/Juntor", //Tronco
+                            "Rotas",
+                            "Temporizações Linha/Tronco/Juntor",
+                            "Fidelidade de Operadora",
+                            "Tabela de Prefixos/SAL",
+                            "Seleção Automática de Linhas",
+                            "Toque geral - Linha/Tronco/Juntor",
+                            "Atendedor – Linha/Tronco/Juntor",
+                            "Atendedor de transbordo",
+                            "Identificação de Chamadas",
+                            "Atendimento Automático",
+                            "Bloqueio de ligações a cobrar",
+                            "Ignorar Primeiro toque",
+                            "Rota – Linha/Tronco/Juntor",
+                            "Sinalização de progresso de chamada",
+                            "Início de bilhetagem",
+                            "Sinalização – Linha/Tronco/Juntor",
+                            "Tempo de início de discagem (TDD)",
+                            "Número de dígitos locais",
+                            "Analisar tabela de prefixos",
+                            "Rechamada – Linha/Tronco/Juntor",
+                            "Tempo de geração de FLASH – Linha/Tronco/Juntor",
+                            "Placas Instaladas", //Sistema
+                            "Programações Diversas Sistema",
+                            "Calendário",
+                            "Senhas",
+                            "Conferência",
+                            "Retorno de chamada transferida",
+                            "Facilidade CPA",
+                            "Chamada interna sem fila",
+                            "Habilitar TI a capturar chamada recebida não atendida",
+                            "Transferir chamada de Código Particular",
+                            "Realiza captura geral",
+                            "Rechamada – Número de toques",
+                            "Feriados",
+                            "Noturno Automático",
+                            "Número de dígitos - Senha de ramal",
+                            "Senha geral da central",
+                            "Atendedor Digital/DISA", //Acessório
+                            "Conversor de áudio (DISA)",
+                            "Bilhetagem",
+                            "Porteiros",
+                            "Zonas de Alarme",
+                            "Atuação Externa (ITA)",
+                            "Mensagem – Atendedor Digital",
+                            "Tempo de Mensagem de Atendimento – Atendedor Digital",
+                            "DISA com menu",
+                            "Ligações originadas – Bilhetagem",
+                            "Ligações recebidas – Bilhetagem",
+                            "Ligações recebidas e não atendidas - Bilhetagem",
+                            "Ligações antes do atendimento – Bilhetagem",
+                            "Bloqueio de chamadas por alarme de tarifação - Bilhetagem",
+                            "Apresenta categoria do assinante chamador",
+                            "Tipo – Porteiro",
+                            "Atendedor – Porteiro",
+                            "Temporização – Porteiro",
+                            "Habilita sirene – Alarme",
+                            "Atendedor – Alarme",
+                            "Senhas – Alarme",
+                            "Atuação Externa Automática",
+                            "Emergência Externa",
+                            "Ajuda", //Ajuda
+                            "Sobre",
+                            "Versão de Software"
+                            };
+        string[] links = {"/Pages/Arquivo/Arquivo.xaml#/Pages/Arquivo/PAbrirNovo.xaml",
+                            "/Pages/Arquivo/Arquivo.xaml#/Pages/Arquivo/PAbrirArquivo.xaml",
+                            "/Pages/Arquivo/Arquivo.xaml#/Pages/Arquivo/PSalvarArquivo.xaml",
+                            "/Pages/Arquivo/Arquivo.xaml#/Pages/Arquivo/PProgramacoesAlteradas.xaml",
+                            "/Pages/Agenda/Agenda.xaml#/Pages/Agenda/PAgendaGeral.xaml",
+                            "/Pages/Ramal/Ramal.xaml#/Pages/Ramal/AgendaParticular.xaml",
+                            "/Pages/Ramal/Ramal.xaml#/Pages/Ramal/Programacao.xaml",
+                            "/Pages/Ramal/Ramal.xaml#/Pages/Ramal/Programacao.xaml#0",
+                            "/Pages/Ramal/Ramal.xaml#/Pages/Ramal/Programacao.xaml#0",
+                            "/Pages/Ramal/Ramal.xaml#/Pages/Ramal/Programacao.xaml#0",
+                            "/Pages/Ramal/Ramal.xaml#/Pages/Ramal/Programacao.xaml#0",
+                            "/Pages/Ramal/Ramal.xaml#/Pages/Ramal/Programacao.xaml#0",
+                            "/Pages/Ramal/Ramal.xaml#/Pages/Ramal/Programacao.xaml#0",
+                            "/Pages/Ramal/Ramal.xaml#/Pages/Ramal/Programacao.xaml#0",
+                            "/Pages/Ramal/Ramal.xaml#/Pages/Ramal/Programacao.xaml#0",
+                            "/Pages/Ramal/Ramal.xaml#/Pages/Ramal/Programacao.xaml#0",
+                            "/Pages/Ramal/Ramal.xaml#/Pages/Ramal/Programacao.xaml#0",
+                            "/Pages/Ramal/Ramal.xaml#/Pages/Ramal/Programacao.xaml#0",
+                            "/Pages/Ramal/Ramal.xaml#/Pages/Ramal/Programacao.xaml#0",
+                            "/Pages/Ramal/Ramal.xaml#/Pages/Ramal/Programacao.xaml#0",
+                            "/Pages/Ramal/Ramal.xaml#/Pages/Ramal/Programacao.xaml#0",
+                            "/Pages/Ramal/Ramal.xaml#/Pages/Ramal/Programacao.xaml#0",
+                            "/Pages/Ramal/Ramal.xaml#/Pages/Ramal/Programacao.xaml#1",
+                            "/Pages/Ramal/Ramal.xaml#/Pages/Ramal/Programacao.xaml#1",
+                            "/Pages/Ramal/Ramal.xaml#/Pages/Ramal/Programacao.xaml#1",
+                            "/Pages/Ramal/Ramal.xaml#/Pages/Ramal/Programacao.xaml#1",
+                            "/Pages/Ramal/Ramal.xaml#/Pages/Ramal/Programacao.xaml#1",
+                            "/Pages/Ramal/Ramal.xaml#/Pages/Ramal/Programacao.xaml#1",
+                            "/Pages/Ramal/Ramal.xaml#/Pages/Ramal/Programacao.xaml#1",
+                            "/Pages/Ramal/Ramal.xaml#/Pages/Ramal/Programacao.xaml#1",
+                            "/Pages/Ramal/Ramal.xaml#/Pages/Ramal/Programacao.xaml#1",
+                            "/Pages/Ramal/Ramal.xaml#/Pages/Ramal/Programacao.xaml#1",
+                            "/Pages/Ramal/Ramal.xaml#/Pages/Ramal/PAcessoExterno.xaml",
+                            "/Pages/Ramal/Ramal.xaml#/Pages/Ramal/PAcessoExterno.xaml",
+                            "/Pages/Ramal/Ramal.xaml#/Pages/Ramal/Despertador.xaml",
+                            "/Pages/Ramal/Ramal.xaml#/Pages/Ramal/PGrupoRamal.xaml",
+                            "/Pages/Ramal/Ramal.xaml#/Pages/Ramal/GrupoCS.xaml",
+                            "/Pages/Ramal/Ramal.xaml#/Pages/Ramal/CodigoParticular.xaml",
+                            "/Pages/Ramal/Ramal.xaml#/Pages/Ramal/PPlanoNumeracao.xaml",
+                            "/Pages/Ramal/Ramal.xaml#/Pages/Ramal/PRamaisEconomicos.xaml",
+                            "/Pages/Ramal/Ramal.xaml#/Pages/Ramal/PRamalEmergencia.xaml",
+                            "/Pages/Ramal/Ramal.xaml#/Pages/Ramal/PRotasEspeciais.xaml",
+                            "/Pages/Ramal/Ramal.xaml#/Pages/Ramal/PTITeclas.xaml",
+                            "/Pages/Tronco/Tronco.xaml#/Pages/Tronco/PProgramacaoLinha.xaml",
+                            "/Pages/Tronco/Tronco.xaml#/Pages/Tronco/PRotas.xaml",
+                            "/Pages/Tronco/Tronco.xaml#/Pages/Tronco/PTemporizacoesTronco.xaml",
+                            "/Pages/Tronco/Tronco.xaml#/Pages/Tronco/PFidelidadeOperadora.xaml",
+                            "/Pages/Tronco/Tronco.xaml#/Pages/Tronco/PTabelaPrefixos.xaml",
+                            "/Pages/Tronco/Tronco.xaml#/Pages/Tronco/PTabelaPrefixos.xaml",
+                            "/Pages/Tronco/Tronco.xaml#/Pages/Tronco/PProgramacaoLinha.xaml",
+                            "/Pages/Tronco/Tronco.xaml#/Pages/Tronco/PProgramacaoLinha.xaml",
+                            "/Pages/Tronco/Tronco.xaml#/Pages/Tronco/PProgramacaoLinha.xaml",
+                            "/Pages/Tronco/Tronco.xaml#/Pages/Tronco/PProgramacaoLinha.xaml",
+                            "/Pages/Tronco/Tronco.xaml#/Pages/Tronco/PProgramacaoLinha.xaml",
+                            "/Pages/Tronco/Tronco.xaml#/Pages/Tronco/PProgramacaoLinha.xaml",
+                            "/Pages/Tronco/Tronco.xaml#/Pages/Tronco/PProgramacaoLinha.xaml",
+                            "/Pages/Tronco/Tronco.xaml#/Pages/Tronco/PProgramacaoLinha.xaml",
+                            "/Pages/Tronco/Tronco.xaml#/Pages/Tronco/PProgramacaoLinha.xaml",
+                            "/Pages/Tronco/Tronco.xaml#/Pages/Tronco/PProgramacaoLinha.xaml",
+                            "/Pages/Tronco/Tronco.xaml#/Pages/Tronco/PProgramacaoLinha.xaml",
+                            "/Pages/Tronco/Tronco.xaml#/Pages/Tronco/PProgramacaoLinha.xaml",
+                            "/Pages/Tronco/Tronco.xaml#/Pages/Tronco/PProgramacaoLinha.xaml",
+                            "/Pages/Tronco/Tronco.xaml#/Pages/Tronco/PProgramacaoLinha.xaml",
+                            "/Pages/Tronco/Tronco.xaml#/Pages/Tronco/PTemporizacoesTronco.xaml",
+                            "/Pages/Tronco/Tronco.xaml#/Pages/Tronco/PTemporizacoesTronco.xaml",
+                            "/Pages/Sistema/Sistema.xaml#/Pages/Sistema/PPlacasInstaladas.xaml",
+                            "/Pages/Sistema/Sistema.xaml#/Pages/Sistema/PProgramacoesDiversasSistema.xaml",
+                            "/Pages/Sistema/Sistema.xaml#/Pages/Sistema/PCalendario.xaml",
+                            "/Pages/Sistema/Sistema.xaml#/Pages/Sistema/PSenha.xaml",
+                            "/Pages/Sistema/Sistema.xaml#/Pages/Sistema/PProgramacoesDiversasSistema.xaml",
+                            "/Pages/Sistema/Sistema.xaml#/Pages/Sistema/PProgramacoesDiversasSistema.xaml",
+                            "/Pages/Sistema/Sistema.xaml#/Pages/Sistema/PProgramacoesDiversasSistema.xaml",
+                            "/Pages/Sistema/Sistema.xaml#/Pages/Sistema/PProgramacoesDiversasSistema.xaml",
+                            "/Pages/Sistema/Sistema.xaml#/Pages/Sistema/PProgramacoesDiversasSistema.xaml",
+                            "/Pages/Sistema/Sistema.xaml#/Pages/Sistema/PProgramacoesDiversasSistema.xaml",
+                            "/Pages/Sistema/Sistema.xaml#/Pages/Sistema/PProgramacoesDiversasSistema.xaml",
+                            "/Pages/Sistema/Sistema.xaml#/Pages/Sistema/PProgramacoesDiversasSistema.xaml",
+                            "/Pages/Sistema/Sistema.xaml#/Pages/Sistema/PCalendario.xaml",
+                            "/Pages/Sistema/Sistema.xaml#/Pages/Sistema/PCalendario.xaml",
+                            "/Pages/Sistema/Sistema.xaml#/Pages/Sistema/PSenha.xaml",
+                            "/Pages/Sistema/Sistema.xaml#/Pages/Sistema/PSenha.xaml",
+                            "/Pages/Acessorio/Acessorio.xaml#/Pages/Acessorio/PDISA.xaml",
+                            "/Pages/Acessorio/Acessorio.xaml#/Pages/Acessorio/PConversor.xaml",
+                            "/Pages/Acessorio/Acessorio.xaml#/Pages/Acessorio/PBilhetagem.xaml",
+                            "/Pages/Acessorio/Acessorio.xaml#/Pages/Acessorio/PPorteiros.xaml",
+                            "/Pages/Acessorio/Acessorio.xaml#/Pages/Acessorio/PAlarme.xaml",
+                            "/Pages/Acessorio/Acessorio.xaml#/Pages/Acessorio/PITA.xaml",
+                            "/Pages/Acessorio/Acessorio.xaml#/Pages/Acessorio/PDISA.xaml",
+                            "/Pages/Acessorio/Acessorio.xaml#/Pages/Acessorio/PDISA.xaml",
+                            "/Pages/Acessorio/Acessorio.xaml#/Pages/Acessorio/PDISA.xaml",
+                            "/Pages/Acessorio/Acessorio.xaml#/Pages/Acessorio/PBilhetagem.xaml",
+                            "/Pages/Acessorio/Acessorio.xaml#/Pages/Acessorio/PBilhetagem.xaml",
+                            "/Pages/Acessorio/Acessorio.xaml#/Pages/Acessorio/PBilhetagem.xaml",
+                            "/Pages/Acessorio/Acessorio.xaml#/Pages/Acessorio/PBilhetagem.xaml",
+                            "/Pages/Acessorio/Acessorio.xaml#/Pages/Acessorio/PBilhetagem.xaml",
+                            "/Pages/Acessorio/Acessorio.xaml#/Pages/Acessorio/PBilhetagem.xaml",
+                            "/Pages/Acessorio/Acessorio.xaml#/Pages/Acessorio/PPorteiros.xaml",
+                            "/Pages/Acessorio/Acessorio.xaml#/Pages/Acessorio/PPorteiros.xaml",
+                            "/Pages/Acessorio/Acessorio.xaml#/Pages/Acessorio/PPorteiros.xaml",
+                            "/Pages/Acessorio/Acessorio.xaml#/Pages/Acessorio/PAlarme.xaml",
+                            "/Pages/Acessorio/Acessorio.xaml#/Pages/Acessorio/PAlarme.xaml",
+                            "/Pages/Acessorio/Acessorio.xaml#/Pages/Acessorio/PAlarme.xaml",
+                            "/Pages/Acessorio/Acessorio.xaml#/Pages/Acessorio/PITA.xaml",
+                            "/Pages/Acessorio/Acessorio.xaml#/Pages/Acessorio/PITA.xaml",
+                            "/Pages/Ajuda/Ajuda.xaml#/Pages/Ajuda/PAjuda.xaml",
+                            "/Pages/Ajuda/Ajuda.xaml#/Pages/Ajuda/PVersao.xaml",
+                            "/Pages/Ajuda/Ajuda.xaml#/Pages/Ajuda/PVersao.xaml"
+                             };
+
+        /*
+        * Query the entities collection with the user supplied search string. The strings are
+        * matched against the supplied pattern. This is performed irrespective
+        * of case.
+        */
+        public IEnumerable DoSearch(string searchTerm, int maxResults, object extraInfo)
+        {
+            var classes = new List<string>(itens);
+
+            searchTerm = searchTerm.Replace("\\", "");
+            searchTerm = searchTerm.Replace("[", "");
+            searchTerm = searchTerm.Replace("]", "");
+            searchTerm = searchTerm.Replace("(", "");
+            searchTerm = searchTerm.Replace(")", "");
+            searchTerm = searchTerm.Replace("?", "");
+            searchTerm = searchTerm.Replace("+", "");
+
+            string pattern = searchTerm;
+            Regex myRegex = new Regex(pattern, RegexOptions.IgnoreCase);
+            return classes.FindAll(s => myRegex.IsMatch(s));
+        }
+
+        public string GetPageLink(string Key)
+        {
+            return links[Array.IndexOf(itens, Key)];
+        }
+    }
+}
