@@ -1,0 +1,78 @@
+// Stands in for ModernUI's ModernFrame (FirstFloor.ModernUI.Windows.Controls): shows the page its Source names.
+// Source is "/Pages/X.xaml" or "/Pages/X.xaml#fragment"; each page is loaded once per frame and kept.
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Controls;
+using FirstFloor.ModernUI.Windows.Navigation;
+
+namespace FirstFloor.ModernUI.Windows.Controls
+{
+    public class ModernFrame : ContentControl
+    {
+        public static readonly DependencyProperty SourceProperty = DependencyProperty.Register(
+            nameof(Source), typeof(Uri), typeof(ModernFrame),
+            new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault,
+                (d, e) => ((ModernFrame)d).Navega((Uri)e.OldValue, (Uri)e.NewValue)));
+
+        private readonly Dictionary<string, object> paginas = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+        private bool voltando;
+
+        public Uri Source
+        {
+            get { return (Uri)GetValue(SourceProperty); }
+            set { SetValue(SourceProperty, value); }
+        }
+
+        private void Navega(Uri antiga, Uri nova)
+        {
+            if (voltando)
+                return;
+            string caminho = DefaultLinkNavigator.Separa(nova, out string fragmento);
+            IContent atual = Content as IContent;
+
+            // Same page: only the fragment changes.
+            if (Content != null && DefaultLinkNavigator.MesmaPagina(antiga, nova))
+            {
+                atual?.OnFragmentNavigation(new FragmentNavigationEventArgs { Fragment = fragmento });
+                return;
+            }
+
+            if (atual != null)
+            {
+                var saindo = new NavigatingCancelEventArgs { Source = nova };
+                atual.OnNavigatingFrom(saindo);
+                if (saindo.Cancel)
+                {
+                    voltando = true;
+                    SetCurrentValue(SourceProperty, antiga);
+                    voltando = false;
+                    return;
+                }
+                atual.OnNavigatedFrom(new NavigationEventArgs { Source = nova });
+            }
+
+            object pagina = null;
+            if (caminho != null && !paginas.TryGetValue(caminho, out pagina))
+            {
+                try
+                {
+                    pagina = Application.LoadComponent(new Uri(caminho, UriKind.Relative));
+                    paginas[caminho] = pagina;
+                }
+                catch (Exception ex)
+                {
+                    pagina = new TextBlock { Text = ex.Message, TextWrapping = TextWrapping.Wrap };
+                }
+            }
+            Content = pagina;
+
+            if (pagina is IContent proxima)
+            {
+                proxima.OnNavigatedTo(new NavigationEventArgs { Source = nova });
+                if (fragmento != null)
+                    proxima.OnFragmentNavigation(new FragmentNavigationEventArgs { Fragment = fragmento });
+            }
+        }
+    }
+}
