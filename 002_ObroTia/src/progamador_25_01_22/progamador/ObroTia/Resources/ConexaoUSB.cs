@@ -1,12 +1,47 @@
 using System;
+using System.Threading;
 using System.Windows.Forms;
+using USBShared;
 
 namespace ObroTia.Resources
 {
-    public static class ConexaoUSB
+    public class ConexaoUSB
     {
         private static string resposta = "";
         private static int tentativas = 0;
+        private readonly Action<string> log;
+
+        public ConexaoUSB(Action<TipoEvento> notificacao, Action<string> log, object x)
+        {
+            this.log = log;
+            // O aviso de conexão chega depois, na thread de quem criou a conexão (a da interface, quando há).
+            SynchronizationContext contexto = SynchronizationContext.Current;
+            if (DispositivoConectado())
+            {
+                if (contexto != null)
+                    contexto.Post(_ => notificacao(TipoEvento.CONECTADO), null);
+                else
+                    notificacao(TipoEvento.CONECTADO);
+            }
+        }
+
+        public static bool DispositivoConectado()
+        {
+            return CentralSimulada.Conectado();
+        }
+
+        public string EnviaComando(string request)
+        {
+            log(request);
+            string retorno = CentralSimulada.Envia(request);
+            log(retorno);
+            return retorno;
+        }
+
+        public void ReleaseInterface()
+        {
+            log("Interface USB liberada");
+        }
         
         public static ResultadoReq EnviaProgramacao(string campo, string programacao)
         {
