@@ -18,11 +18,7 @@ namespace ObroTia
     {
         public IIntelliboxResultsProvider LinqToEntitiesProvider { get; private set; }
 
-        TextWriter oldOut = Console.Out;
-
         public static FirstFloor.ModernUI.Windows.Controls.BBCodeBlock textoCaminhoArquivoStatusPanel;
-        FileStream ostrm;
-        StreamWriter writer;
 
         public MainWindow()
         {
@@ -52,22 +48,15 @@ namespace ObroTia
             Console.SetOut(writer);
             Console.SetError(writer);
 
+            USQLite.createNewDatabase();
+            USQLite.connectToDatabase();
+
+            if (!USQLite.updateDatabase())
+            {
+                should_close = true;
+            }
+
             ObroTia.Resources.ConfigurationManager.inicializaTimerCalendario();
-        }
-
-        protected override void OnClosed(EventArgs e)
-        {
-            ObroTia.Resources.Utils.growlNotifications.Close();
-
-            Console.SetOut(oldOut);
-            if (writer != null)
-                writer.Close();
-            if (ostrm != null)
-                ostrm.Close();
-
-            ObroTia.Resources.ConfigurationManager.conexao.ReleaseInterface();
-
-            base.OnClosed(e);
         }
 
         private void ModernWindow_Activated(object sender, EventArgs e)
@@ -96,6 +85,26 @@ namespace ObroTia
         {
             FieldInfo fieldInfo = typeof(Window).GetField("_showingAsDialog", BindingFlags.NonPublic | BindingFlags.Instance);
             return fieldInfo != null && (bool)fieldInfo.GetValue(window);
+        }
+
+        private void BotaoHome_Click(object sender, RoutedEventArgs e)
+        {
+            ContentSource = new Uri("/Pages/Home.xaml", UriKind.Relative);
+        }
+
+        private void BotaoMenuBotoes_Click(object sender, RoutedEventArgs e)
+        {
+            ContentSource = new Uri("/Pages/Arquivo/Arquivo.xaml", UriKind.Relative);
+        }
+
+        private void btnLerCentral_Click(object sender, RoutedEventArgs e)
+        {
+            ((ViewModel.ViewModelLocator)Application.Current.Resources["Locator"]).CArquivo.LerCentral.Execute(null);
+        }
+
+        private void btnEnviarCentral_Click(object sender, RoutedEventArgs e)
+        {
+            ((ViewModel.ViewModelLocator)Application.Current.Resources["Locator"]).CArquivo.EnviarProgramacoes.Execute(null);
         }
 
         private void ModernWindow_SizeChanged(object sender, SizeChangedEventArgs e)

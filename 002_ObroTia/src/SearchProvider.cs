@@ -6,7 +6,7 @@ using System.Text.RegularExpressions;
 
 namespace ObroTia
 {
-    public class SearchProvider : IIntelliboxResultsProvider
+    public partial class SearchProvider : IIntelliboxResultsProvider
     {
         string[] itens = {"Nova Programação", //Arquivo
                             "Ler Programação",
@@ -114,7 +114,10 @@ namespace ObroTia
                             "Emergência Externa",
                             "Ajuda", //Ajuda
                             "Sobre",
-                            "Versão de Software"
+                            "Versão de Software",
+                            "Bilhetes de Chamadas", //Bilhetador
+                            "Agenda",
+                            "Sobre o Bilhetador"
                             };
         string[] links = {"/Pages/Arquivo/Arquivo.xaml#/Pages/Arquivo/PAbrirNovo.xaml",
                             "/Pages/Arquivo/Arquivo.xaml#/Pages/Arquivo/PAbrirArquivo.xaml",
@@ -222,30 +225,11 @@ namespace ObroTia
                             "/Pages/Acessorio/Acessorio.xaml#/Pages/Acessorio/PITA.xaml",
                             "/Pages/Ajuda/Ajuda.xaml#/Pages/Ajuda/PAjuda.xaml",
                             "/Pages/Ajuda/Ajuda.xaml#/Pages/Ajuda/PVersao.xaml",
-                            "/Pages/Ajuda/Ajuda.xaml#/Pages/Ajuda/PVersao.xaml"
+                            "/Pages/Ajuda/Ajuda.xaml#/Pages/Ajuda/PVersao.xaml",
+                            "/Pages/Acessorio/Acessorio.xaml#/Pages/Bilhetes/PBilhetes.xaml",
+                            "/Pages/Agenda/Agenda.xaml#/Pages/Agenda/PAgenda.xaml",
+                            "/Pages/Ajuda/Ajuda.xaml#/Pages/Sobre/PVersao.xaml"
                              };
-
-        /*
-        * Query the entities collection with the user supplied search string. The strings are
-        * matched against the supplied pattern. This is performed irrespective
-        * of case.
-        */
-        public IEnumerable DoSearch(string searchTerm, int maxResults, object extraInfo)
-        {
-            var classes = new List<string>(itens);
-
-            searchTerm = searchTerm.Replace("\\", "");
-            searchTerm = searchTerm.Replace("[", "");
-            searchTerm = searchTerm.Replace("]", "");
-            searchTerm = searchTerm.Replace("(", "");
-            searchTerm = searchTerm.Replace(")", "");
-            searchTerm = searchTerm.Replace("?", "");
-            searchTerm = searchTerm.Replace("+", "");
-
-            string pattern = searchTerm;
-            Regex myRegex = new Regex(pattern, RegexOptions.IgnoreCase);
-            return classes.FindAll(s => myRegex.IsMatch(s));
-        }
 
         public string GetPageLink(string Key)
         {

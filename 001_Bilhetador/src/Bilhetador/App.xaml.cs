@@ -33,20 +33,5 @@ namespace ObroTia
                 mainWindow.Show();
             }
         }
-
-        private static ObroTia.Pages.Settings.AppearanceViewModel _currentAppearanceViewModel;
-        public static ObroTia.Pages.Settings.AppearanceViewModel CurrentAppearanceViewModel
-        {
-            get
-            {
-                if (_currentAppearanceViewModel == null)
-                {
-                    _currentAppearanceViewModel = new ObroTia.Pages.Settings.AppearanceViewModel();
-                }
-                return _currentAppearanceViewModel;
-            }
-        }
-        private const int MINIMUM_SPLASH_TIME = 2000; // Miliseconds
-        private const int SPLASH_FADE_TIME = 500; // Miliseconds
     }
 }

@@ -8,11 +8,8 @@ using ObroTia;
 namespace ObroTia
 {
 
-    public class SearchProvider : IIntelliboxResultsProvider
+    public partial class SearchProvider : IIntelliboxResultsProvider
     {
-
-        string[] itens = { "Bilhetagem", "Agenda", "Sobre" };
-        string[] links = { "/Pages/Home.xaml#/Pages/Bilhetes/PBilhetes.xaml", "/Pages/Home.xaml#/Pages/Agenda/PAgenda.xaml", "/Pages/Home.xaml#/Pages/Sobre/PVersao.xaml" };
 
         public IEnumerable DoSearch(string searchTerm, int maxResults, object extraInfo)
         {
@@ -29,10 +26,5 @@ namespace ObroTia
             Regex myRegex = new Regex(Regex.Escape(searchTerm), RegexOptions.IgnoreCase);
             return all.FindAll(s => myRegex.IsMatch(s));
         }
-
-        public string GetPageLink(string Key) {
-            return links[Array.IndexOf(itens, Key)];
-        }
-
     }
 }

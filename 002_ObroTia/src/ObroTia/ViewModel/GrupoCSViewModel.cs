@@ -3,7 +3,6 @@ using GalaSoft.MvvmLight.Command;
 using ObroTia.GrowlNotifications;
 using ObroTia.Model;
 using ObroTia.Resources;
-using ObroTia.Resources.Utils;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,6 +1,6 @@
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
-using GrowlNotifications;
+using ObroTia.GrowlNotifications;
 using ObroTia.Model;
 using ObroTia.Resources;
 using System;

@@ -1,0 +1,9 @@
+namespace ObroTia.Resources
+{
+    public enum ResultadoReq
+    {
+        OK,
+        Error,
+        Cancel
+    }
+}
