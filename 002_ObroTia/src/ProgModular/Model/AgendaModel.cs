@@ -2,7 +2,7 @@ using System.Windows;
 
 namespace ObroTia.Model
 {
-    public class AgendaModel
+    public partial class AgendaModel
     {
         public int indice { get; set; }
         public int dono { get; set; }
@@ -11,6 +11,7 @@ namespace ObroTia.Model
         public string numero { get; set; }
         public string nome { get; set; }
 
+        [Newtonsoft.Json.JsonConstructor]
         public AgendaModel(int indice, int dono, int rota, bool restrito, string numero, string nome)
         {
             this.indice = indice;
