@@ -55,6 +55,12 @@ namespace ObroTia.Pages
         {
         }
 
+        private void btnMenu_Click(object sender, RoutedEventArgs e)
+        {
+            new DefaultLinkNavigator().Navigate(new System.Uri((string)((Button)sender).Tag, System.UriKind.Relative),
+                Utils.FindChild<ModernFrame>(Application.Current.MainWindow, "ContentFrame"));
+        }
+
         private void btnSair_Click(object sender, RoutedEventArgs e)
         {
             MessageBoxButton botoes = MessageBoxButton.OKCancel;

@@ -69,7 +69,7 @@ namespace ObroTia.Pages
                 else
                 { 
                     ConfigurationManager.telaLoading(true);
-                    Task.Run(() => ConfigurationManager.programacaoGetModelo()).ContinueWith(antecedent => callback_getModeloCentral(antecedent.Result));
+                    Task.Run(() => ConfigurationManager.programacaoGetModelo()).ContinueWith(antecedent => callback_getModeloCentral(antecedent.Result), TaskScheduler.FromCurrentSynchronizationContext());
                 } 
             }
         }

@@ -105,10 +105,10 @@ namespace ObroTia.ViewModel
 
             ConfigurationManager.nomeArquivoAberto = "";
 
+            ConfigurationManager.modelo_central = ConfigurationManager.MODULARE;
             worker.RunWorkerAsync("ObroTia.Resources.programacao_padrao_modulare.json");
 
             textoModeloCentral.Text = "MODULARE+";
-            ConfigurationManager.modelo_central = ConfigurationManager.modelos.Modulare;
         }
 
         public RelayCommand AbrirArquivoConecta { get; private set; }
@@ -121,10 +121,10 @@ namespace ObroTia.ViewModel
 
             ConfigurationManager.nomeArquivoAberto = "";
 
+            ConfigurationManager.modelo_central = ConfigurationManager.CONECTA;
             worker.RunWorkerAsync("ObroTia.Resources.programacao_padrao_conecta.json");
 
             textoModeloCentral.Text = "CONECTA+";
-            ConfigurationManager.modelo_central = ConfigurationManager.modelos.Conecta;
         }
 
         public RelayCommand EnviarProgramacoes { get; private set; }
@@ -235,7 +235,7 @@ namespace ObroTia.ViewModel
                         return;
                     }
 
-                    if (ConfigurationManager.LeArquivoJSON(data) != ConfigurationManager.erros.Ok)
+                    if (ConfigurationManager.LeArquivoJSON(data) != ResultadoReq.OK)
                         return;
 
                     textoModeloCentral.Text = "Arquivo JSON";
