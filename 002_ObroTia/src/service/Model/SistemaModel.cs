@@ -966,7 +966,7 @@ namespace ObroTia.Model
                             {
                                 return "Senha deve ter 4 caracteres";
                             }
-                            if (this.senha_zona_alarme1 == this.senha_zona_alarme2 || this.senha_zona_alarme1 == this.senha_alarme_geral)
+                            if (this.senha_zona_alarme1 == this.senha_zona_alarme2 || this.senha_zona_alarme2 == this.senha_alarme_geral)
                             {
                                 return "As senhas têm que ser diferentes";
                             }
