@@ -6,7 +6,6 @@ namespace ObroTia.Model
     public interface IdentidadeModel
     {
         int indice { get; set; }
-        [JsonIgnore]
         string tipo { get; set; }
     }
     public class InvalidoModel : PropertyChangedBase, IdentidadeModel, ICloneable

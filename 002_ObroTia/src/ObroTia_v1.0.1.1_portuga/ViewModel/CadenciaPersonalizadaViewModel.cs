@@ -256,7 +256,7 @@ namespace ObroTia.ViewModel
             #region inserir valores padrão
             if(CiclosCadencia.Count < 3)
             { 
-                CiclosCadencia.Add(new CiclosCadenciaModel(ConfigurationManager.cadenciaPersonalizada, CiclosCadencia.Count + 1));
+                CiclosCadencia.Add(new CiclosCadenciaModel(ConfigurationManager.cadenciaPersonalizada, CiclosCadencia.Count + 1, 0, 0));
             }
             #endregion
         }

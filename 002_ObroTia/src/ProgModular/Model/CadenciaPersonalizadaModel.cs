@@ -76,7 +76,7 @@ namespace ObroTia.Model
             {
                 this.ciclos.Clear();
                 this.setExpression(value);
-                RaisePropertyChanged("CiclosCadencia");
+                RaisePropertyChanged("ciclos");
             }
         }
 
@@ -138,7 +138,7 @@ namespace ObroTia.Model
                 indice_ciclo++;
             } while (indice_ciclo <= this.ciclos.Count);
 
-            RaisePropertyChanged("CiclosCadencia");
+            RaisePropertyChanged("ciclos");
         }
     }
 }

@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+
+namespace ObroTia.Model
+{
+    public static class TroncoSendoEditado
+    {
+        public static Dictionary<string, object> original;
+        public static Dictionary<string, object> editado;
+    }
+}

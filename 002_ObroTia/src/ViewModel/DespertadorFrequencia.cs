@@ -1,0 +1,11 @@
+namespace ObroTia.ViewModel
+{
+    public enum DespertadorFrequencia
+    {
+        DESATIVADO,
+        UMAVEZ,
+        DIARIAMENTE,
+        DIAS_UTEIS,
+        REPETIDAMENTE
+    }
+}
