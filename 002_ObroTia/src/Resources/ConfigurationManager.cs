@@ -26,7 +26,7 @@ using USBShared;
 
 namespace ObroTia.Resources
 {
-    public static class ConfigurationManager
+    public static partial class ConfigurationManager
     {
         public static string path_arquivo_log = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\Callazo\\Conecta+Modulare+\\";
         public const string ID_TIPO_RAMAL_ANALOGICO = "fxs";
@@ -351,7 +351,7 @@ namespace ObroTia.Resources
 
                 rotas = new List<RotaModel>();
                 rotasOriginal = new List<RotaModel>();
-                string strRotas = getJSONFieldPadrao("rotas");
+                string strRotas = getJSONField("rotas", "programacao");
                 rotas = JsonConvert.DeserializeObject<List<RotaModel>>(strRotas);
                 rotasOriginal = JsonConvert.DeserializeObject<List<RotaModel>>(strRotas);
                 rotasBackup = JsonConvert.DeserializeObject<List<RotaModel>>(strRotas);
@@ -2263,6 +2263,7 @@ namespace ObroTia.Resources
             destino.permite_captura_geral = origem.permite_captura_geral;
             destino.numero_toques_rechamada = origem.numero_toques_rechamada;
             destino.acao_burla_entrante = origem.acao_burla_entrante;
+            destino.gera_tom_falso = origem.gera_tom_falso;
         }
 
         public static void progDiversasSistemaCarregaPadrao(bool padrao)
@@ -2571,7 +2572,7 @@ namespace ObroTia.Resources
         {
             for (int j = 0; j < fxs.Count; j++)
             {
-                if (fxs[j].objeto.tipo == ID_TIPO_PORTEIRO && porteiros.Count >= fxs[j].objeto.indice)
+                if (fxs[j].objeto.tipo == ID_TIPO_PORTEIRO && porteiros.Count > fxs[j].objeto.indice)
                 {
                     porteiros[fxs[j].objeto.indice].tipo_porteiro = fxs[j].driver.Equals("porteiro/callazo") ? 1 : 2;
                     porteirosOriginal[fxs[j].objeto.indice].tipo_porteiro = fxs[j].driver.Equals("porteiro/callazo") ? 1 : 2;
@@ -2855,6 +2856,7 @@ namespace ObroTia.Resources
                     ramais[i].agendaParticular.Add(new AgendaParticularModel(agendaParticularIndice, agenda.rota, agenda.numero, agenda.indice));
                     ramaisOriginal[i].agendaParticular.Add(new AgendaParticularModel(agendaParticularIndice, agenda.rota, agenda.numero, agenda.indice));
                     ramaisBackup[i].agendaParticular.Add(new AgendaParticularModel(agendaParticularIndice, agenda.rota, agenda.numero, agenda.indice));
+                    agendaParticularIndice++;
                 }
             }
         }
@@ -2871,6 +2873,7 @@ namespace ObroTia.Resources
                 foreach (AgendaModel agenda in agendaParticular)
                 {
                     ramaisPadrao[i].agendaParticular.Add(new AgendaParticularModel(agendaParticularIndice, agenda.rota, agenda.numero, agenda.indice));
+                    agendaParticularIndice++;
                 }
 
             }

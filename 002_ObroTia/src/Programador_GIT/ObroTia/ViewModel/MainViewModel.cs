@@ -41,7 +41,7 @@ namespace ObroTia.ViewModel
             FecharModalBeta = new RelayCommand(() => FecharModalBetaExec(), () => true);
 
             
-            ConfigurationManager.conexao = new ConexaoUSB(deviceNotification, loggerUSB, null);
+            ConfigurationManager.conexao = new ConexaoUSB(status => Application.Current.Dispatcher.BeginInvoke((Action)(() => deviceNotification(status))), loggerUSB, null);
 
             if (ConexaoUSB.DispositivoConectado())
             {

@@ -1,5 +1,4 @@
 using System;
-using System.Threading;
 using System.Windows.Forms;
 using USBShared;
 
@@ -14,15 +13,8 @@ namespace ObroTia.Resources
         public ConexaoUSB(Action<TipoEvento> notificacao, Action<string> log, object x)
         {
             this.log = log;
-            // O aviso de conexão chega depois, na thread de quem criou a conexão (a da interface, quando há).
-            SynchronizationContext contexto = SynchronizationContext.Current;
             if (DispositivoConectado())
-            {
-                if (contexto != null)
-                    contexto.Post(_ => notificacao(TipoEvento.CONECTADO), null);
-                else
-                    notificacao(TipoEvento.CONECTADO);
-            }
+                notificacao(TipoEvento.CONECTADO);
         }
 
         public static bool DispositivoConectado()

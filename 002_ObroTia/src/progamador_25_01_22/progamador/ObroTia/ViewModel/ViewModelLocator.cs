@@ -1,5 +1,5 @@
 using GalaSoft.MvvmLight.Ioc;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using ObroTia.Resources;
 
 namespace ObroTia.ViewModel
@@ -51,6 +51,8 @@ namespace ObroTia.ViewModel
             SimpleIoc.Default.Register<SenhaViewModel>();
             SimpleIoc.Default.Register<PlacasInstaladasViewModel>();
             SimpleIoc.Default.Register<LogCentralViewModel>();
+            SimpleIoc.Default.Register<BilhetesViewModel>();
+            SimpleIoc.Default.Register<AgendaViewModel>();
 
 			isInitialized = true;
         }
@@ -316,6 +318,22 @@ namespace ObroTia.ViewModel
             get
             {
                 return ServiceLocator.Current.GetInstance<LogCentralViewModel>();
+            }
+        }
+
+        public BilhetesViewModel CBilhetes
+        {
+            get
+            {
+                return ServiceLocator.Current.GetInstance<BilhetesViewModel>();
+            }
+        }
+
+        public AgendaViewModel CAgendaContatos
+        {
+            get
+            {
+                return ServiceLocator.Current.GetInstance<AgendaViewModel>();
             }
         }
 
