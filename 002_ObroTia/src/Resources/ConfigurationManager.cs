@@ -912,6 +912,38 @@ namespace ObroTia.Resources
 
         //Funções de Salva Programação
 
+        // Os trechos com janelas ficam em métodos próprios: quem não os chama não depende da interface.
+        private static void executaNaTela(System.Action acao)
+        {
+            System.Windows.Application.Current.Dispatcher.Invoke(acao);
+        }
+
+        private static ResultadoReq SalvarArquivoProgramacaoComo()
+        {
+            SaveFileDialog dialog = new Microsoft.Win32.SaveFileDialog();
+            dialog.FileName = ConfigurationManager.nomeArquivoAberto;
+            dialog.Filter = "Arquivo de Programação Modulare/Conecta Mais (*.json)|*.json";
+            dialog.FilterIndex = 1;
+            bool? resultado = dialog.ShowDialog();
+            if (resultado == true)
+            {
+                TextBlock lblModeloCentral = Utils.FindChild<TextBlock>(System.Windows.Application.Current.MainWindow, "lblModeloCentral");
+                TextBlock lblCaminhoArquivo = Utils.FindChild<TextBlock>(System.Windows.Application.Current.MainWindow, "lblCaminhoArquivo");
+                using (StreamWriter outputFile = new StreamWriter(dialog.FileName))
+                {
+                    outputFile.Write(ConfigurationManager.getJSONSerializedOriginal(false));
+                    lblModeloCentral.Text = "Arquivo JSON";
+                    lblCaminhoArquivo.Text = "|    " + dialog.FileName;
+                    ConfigurationManager.nomeArquivoAberto = dialog.SafeFileName;
+                    ConfigurationManager.nomeArquivoAbertoCompleto = dialog.FileName;
+                    return ResultadoReq.OK;
+                }
+            }
+            else
+                return ResultadoReq.Cancel;
+
+        }
+
         private static ResultadoReq SalvarArquivoProgramacaoLocal()
         {
 
@@ -926,30 +958,7 @@ namespace ObroTia.Resources
                     }
                 }
                 else
-                {
-                    SaveFileDialog dialog = new Microsoft.Win32.SaveFileDialog();
-                    dialog.FileName = ConfigurationManager.nomeArquivoAberto;
-                    dialog.Filter = "Arquivo de Programação Modulare/Conecta Mais (*.json)|*.json";
-                    dialog.FilterIndex = 1;
-                    bool? resultado = dialog.ShowDialog();
-                    if (resultado == true)
-                    {
-                        TextBlock lblModeloCentral = Utils.FindChild<TextBlock>(System.Windows.Application.Current.MainWindow, "lblModeloCentral");
-                        TextBlock lblCaminhoArquivo = Utils.FindChild<TextBlock>(System.Windows.Application.Current.MainWindow, "lblCaminhoArquivo");
-                        using (StreamWriter outputFile = new StreamWriter(dialog.FileName))
-                        {
-                            outputFile.Write(ConfigurationManager.getJSONSerializedOriginal(false));
-                            lblModeloCentral.Text = "Arquivo JSON";
-                            lblCaminhoArquivo.Text = "|    " + dialog.FileName;
-                            ConfigurationManager.nomeArquivoAberto = dialog.SafeFileName;
-                            ConfigurationManager.nomeArquivoAbertoCompleto = dialog.FileName;
-                            return ResultadoReq.OK;
-                        }
-                    }
-                    else
-                        return ResultadoReq.Cancel;
-
-                }
+                    return SalvarArquivoProgramacaoComo();
 
             }
             catch (Exception e)
@@ -2195,7 +2204,7 @@ namespace ObroTia.Resources
             List<SistemaModel> sisOriginal = JsonConvert.DeserializeObject<List<SistemaModel>>(http_response.body);
             if (sisOriginal[0].tamanho_senha_ramais != sistema.tamanho_senha_ramais)
             {
-                System.Windows.Application.Current.Dispatcher.Invoke((System.Action)delegate
+                executaNaTela(delegate
                 {
                     if ((ModernDialog.ShowMessage("Alterando o tamanho da senha dos ramais irá causar a reinicialização destes, deseja continuar?", "Alerta", MessageBoxButton.OKCancel)) != MessageBoxResult.OK)
                         resultado = ResultadoReq.Cancel;
@@ -2798,7 +2807,7 @@ namespace ObroTia.Resources
             string resultadoValidador = programacao.ValidateJSON();
             if (resultadoValidador != "")
             {
-                System.Windows.Application.Current.Dispatcher.Invoke((System.Action)delegate
+                executaNaTela(delegate
                 {
                     mostraMensagemErro("Erro na leitura das programações!", resultadoValidador + "\r\n\r\n");
                 });

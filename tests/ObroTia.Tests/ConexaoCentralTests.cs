@@ -1,0 +1,65 @@
+using System.IO;
+using Newtonsoft.Json.Linq;
+using ObroTia.Model;
+using ObroTia.Resources;
+using Xunit;
+
+namespace ObroTia.Tests
+{
+    public class ConexaoCentralTests
+    {
+        [Fact]
+        public void LerCentralTrazAProgramacaoDoArquivoDela()
+        {
+            Programacao.Nova();
+            ConfigurationManager.ramaisOriginal[0].nomeString = "Recepção";
+            string arquivo = Programacao.ConectaCentral();
+            Programacao.Nova(ConfigurationManager.CONECTA);
+
+            Assert.Equal(ResultadoReq.OK, ConfigurationManager.programacaoLerProgramacoes());
+
+            Assert.Equal("modulare", ConfigurationManager.informacoes.firmware.modelo);
+            Assert.Equal(17, ConfigurationManager.ramais.Count);
+            Assert.Equal("Recepção", ConfigurationManager.ramais[0].nomeString);
+        }
+
+        [Fact]
+        public void EnvioDeUmaTelaMudaACentralEUmaNovaLeituraTrazAEdicao()
+        {
+            Programacao.Nova();
+            string arquivo = Programacao.ConectaCentral();
+            ConfigurationManager.grupoRamal[1].tempo_desvio = 30;
+            Assert.Equal(ResultadoReq.OK, ConfigurationManager.grupoRamaisSalvaProgramacao());
+
+            Assert.Equal(ResultadoReq.OK, ConfigurationManager.grupoRamaisEnviaProgramacao());
+
+            Assert.Equal(30, (int)Programacao.Central(arquivo)["programacao"]["grupo_ramal"][1]["tempo_desvio"]);
+            Programacao.Nova();
+            ConfigurationManager.programacaoLerProgramacoes();
+            Assert.Equal(30, ConfigurationManager.grupoRamal[1].tempo_desvio);
+        }
+
+        [Fact]
+        public void CentralDeOutroModeloRecusaOEnvio()
+        {
+            Programacao.Nova(ConfigurationManager.CONECTA);
+            Programacao.ConectaCentral();
+            Programacao.Nova(ConfigurationManager.MODULARE);
+
+            Assert.Equal(ResultadoReq.Error, ConfigurationManager.grupoRamaisEnviaProgramacao());
+            Assert.Equal("Modelos de central da programação e conectada diferentes!", ConfigurationManager.mensagemErro);
+        }
+
+        [Fact]
+        public void CentralQueRespondeErroDaErro()
+        {
+            Programacao.Nova();
+            string arquivo = Programacao.ConectaCentral();
+            JObject documento = Programacao.Central(arquivo);
+            ((JObject)documento["programacao"]).Remove("grupo_ramal");
+            File.WriteAllText(arquivo, documento.ToString());
+
+            Assert.Equal(ResultadoReq.Error, ConfigurationManager.grupoRamaisEnviaProgramacao());
+        }
+    }
+}
