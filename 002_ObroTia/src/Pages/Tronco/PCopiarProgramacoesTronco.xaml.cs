@@ -1,4 +1,7 @@
+using System.Linq;
 using System.Windows.Controls;
+using ObroTia.Model;
+using ObroTia.ViewModel;
 
 namespace ObroTia.Pages.Tronco
 {
@@ -7,6 +10,11 @@ namespace ObroTia.Pages.Tronco
         public PCopiarProgramacoesTronco()
         {
             InitializeComponent();
+        }
+
+        private void ListaTroncos_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            ((ProgramacaoTroncoViewModel)DataContext).troncosCopiarStr = string.Join(",", ListaTroncos.SelectedItems.Cast<TroncoModel>().Select(t => t.indice));
         }
     }
 }
