@@ -48,6 +48,15 @@ namespace ObroTia.Tests
             Environment.SetEnvironmentVariable(CentralSimulada.VARIAVEL_ARQUIVO, null);
         }
 
+        // Banco de bilhetes e agenda novo, num arquivo temporário, aberto como a janela principal faz ao iniciar.
+        public static void BancoNovo()
+        {
+            USQLite.path_banco = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".db");
+            USQLite.createNewDatabase();
+            USQLite.connectToDatabase();
+            Assert.True(USQLite.updateDatabase());
+        }
+
         // O documento que a central simulada guarda.
         public static JObject Central(string arquivo)
         {

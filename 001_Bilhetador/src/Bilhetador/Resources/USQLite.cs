@@ -163,7 +163,7 @@ namespace ObroTia.Resources
 
         public static List<AgendaModel> getAllAgendaFiltered(string filtro, int limit, int offset)
         {
-            return consultaAgenda("WHERE nome LIKE @filtro OR numero LIKE @filtro ORDER BY nome LIMIT @limit OFFSET @offset",
+            return consultaAgenda("WHERE nome LIKE @filtro OR numero LIKE @filtro ORDER BY nome COLLATE NOCASE LIMIT @limit OFFSET @offset",
                 "@filtro", "%" + filtro + "%", "@limit", limit, "@offset", offset);
         }
 
