@@ -284,6 +284,7 @@ namespace ObroTia.Resources
                 informacoesOriginal.calendario = string.IsNullOrEmpty(calendario) ? new CalendarioModel(null, null, null) : JsonConvert.DeserializeObject<CalendarioModel>(calendario);
                 calendario = getJSONField("firmware", "informacoes");
                 informacoes.firmware = JsonConvert.DeserializeObject<FirmwareModel>(calendario);
+                modelo_central = IsConecta() ? CONECTA : MODULARE;
                 calendario = getJSONField("placas", "informacoes");
                 informacoes.placas = JsonConvert.DeserializeObject<PlacasInstaladasModel>(calendario);
 
