@@ -2296,7 +2296,7 @@ namespace ObroTia.Resources
                 permite_transferencia_codigo_particular = sistemaEnviar.permite_transferencia_codigo_particular,
                 permite_captura_geral = sistemaEnviar.permite_captura_geral,
                 numero_toques_rechamada = sistemaEnviar.numero_toques_rechamada,
-                gera_ruido = sistema.gera_tom_falso,
+                gera_tom_falso = sistema.gera_tom_falso,
                 acao_burla_entrante = sistemaEnviar.acao_burla_entrante
             };
             string programacao = JsonConvert.SerializeObject(Novo, Newtonsoft.Json.Formatting.Indented, new JsonSerializerSettings() { ReferenceLoopHandling = ReferenceLoopHandling.Ignore });
@@ -2343,6 +2343,7 @@ namespace ObroTia.Resources
             destino.categoria_noturno_automatico = Origem.categoria_noturno_automatico;
             destino.minuto_util_sabado = Origem.minuto_util_sabado;
             destino.minutoUtilSabadoFormatado = Origem.minutoUtilSabadoFormatado;
+            destino.turno = Origem.turno;
         }
 
         private static void desfazValuesCalendario()

@@ -116,7 +116,7 @@ namespace ObroTia.ViewModel
                 if (!(ConfigurationManager.sistema.senhaGeral == ConfigurationManager.sistema.senhaGeralConfirma))
                     erros.Add("Senhas não conferem.");
 
-                ConfigurationManager.sistema.senha_geral = ConfigurationManager.sistema.senhaGeral;
+                if (erros.Count == 0) ConfigurationManager.sistema.senha_geral = ConfigurationManager.sistema.senhaGeral;
             }
 
 

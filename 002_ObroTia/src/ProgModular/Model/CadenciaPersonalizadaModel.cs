@@ -74,6 +74,7 @@ namespace ObroTia.Model
             }
             set
             {
+                this._expression = null;
                 this.ciclos.Clear();
                 this.setExpression(value);
                 RaisePropertyChanged("ciclos");
