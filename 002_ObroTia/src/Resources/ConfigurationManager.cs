@@ -284,7 +284,6 @@ namespace ObroTia.Resources
                 informacoesOriginal.calendario = string.IsNullOrEmpty(calendario) ? new CalendarioModel(null, null, null) : JsonConvert.DeserializeObject<CalendarioModel>(calendario);
                 calendario = getJSONField("firmware", "informacoes");
                 informacoes.firmware = JsonConvert.DeserializeObject<FirmwareModel>(calendario);
-                modelo_central = IsConecta() ? CONECTA : MODULARE;
                 calendario = getJSONField("placas", "informacoes");
                 informacoes.placas = JsonConvert.DeserializeObject<PlacasInstaladasModel>(calendario);
 
@@ -410,6 +409,7 @@ namespace ObroTia.Resources
 
                 porteiro_AtualizaPosicaoFisica();
                 alarme_AtualizaPosicaoFisica();
+                modelo_central = IsConecta() ? CONECTA : MODULARE;
             }
             catch (System.Exception ex)
             {
