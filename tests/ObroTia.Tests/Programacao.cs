@@ -32,6 +32,18 @@ namespace ObroTia.Tests
             return JObject.Parse(File.ReadAllText(Arquivo));
         }
 
+        // Uma lista da programação guardada no arquivo aberto.
+        public static JToken Salvo(string lista)
+        {
+            return Salva()["programacao"][lista];
+        }
+
+        // Uma lista da programação que a central simulada guarda.
+        public static JToken NaCentral(string arquivo, string lista)
+        {
+            return Central(arquivo)["programacao"][lista];
+        }
+
         // A central simulada começa com o conteúdo dado (por padrão, a programação aberta).
         public static string ConectaCentral(string conteudo = null)
         {

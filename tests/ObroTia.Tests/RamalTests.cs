@@ -5,16 +5,13 @@ using ObroTia.Model;
 using ObroTia.Resources;
 using ObroTia.ViewModel;
 using Xunit;
+using static ObroTia.Tests.Programacao;
 
 namespace ObroTia.Tests
 {
     // Telas da aba Ramal: salvar guarda a edição no arquivo, a programação padrão a desfaz e o envio a leva à central.
     public class RamalTests
     {
-        private static JToken Salvo(string lista) => Programacao.Salva()["programacao"][lista];
-
-        private static JToken NaCentral(string arquivo, string lista) => Programacao.Central(arquivo)["programacao"][lista];
-
         [Fact]
         public void ProgramacaoDeRamalSalvaEnviaEVoltaAoPadraoSoNosItensEscolhidos()
         {

@@ -9,6 +9,7 @@ using ObroTia.Model;
 using ObroTia.Resources;
 using ObroTia.ViewModel;
 using Xunit;
+using static ObroTia.Tests.Programacao;
 
 namespace ObroTia.Tests
 {
@@ -16,10 +17,6 @@ namespace ObroTia.Tests
     public class SistemaTests
     {
         private static SistemaModel Sistema => ConfigurationManager.sistema;
-
-        private static JToken Salvo(string lista) => Programacao.Salva()["programacao"][lista];
-
-        private static JToken NaCentral(string arquivo, string lista) => Programacao.Central(arquivo)["programacao"][lista];
 
         [Fact]
         public void ProgramacoesDiversasSalvaEnviaEVoltaAoPadraoComTomFalso()

@@ -5,6 +5,7 @@ using ObroTia.Model;
 using ObroTia.Resources;
 using ObroTia.ViewModel;
 using Xunit;
+using static ObroTia.Tests.Programacao;
 
 namespace ObroTia.Tests
 {
@@ -12,10 +13,6 @@ namespace ObroTia.Tests
     public class TroncoTests
     {
         private static readonly List<bool> Todos = new List<bool> { true, true, true, true };
-
-        private static JToken Salvo(string lista) => Programacao.Salva()["programacao"][lista];
-
-        private static JToken NaCentral(string arquivo, string lista) => Programacao.Central(arquivo)["programacao"][lista];
 
         [Fact]
         public void ProgramacaoDeLinhaSalvaEnviaUmaOuTodasEVoltaAoPadrao()
