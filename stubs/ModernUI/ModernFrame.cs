@@ -17,6 +17,18 @@ namespace FirstFloor.ModernUI.Windows.Controls
 
         private readonly Dictionary<string, object> paginas = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
         private bool voltando;
+        private Uri mostrada;
+
+        // Pages are shown only while the frame is in a loaded window (so that they find the window's parts):
+        // a Source set before that is shown when the frame is loaded.
+        public ModernFrame()
+        {
+            Loaded += (s, e) =>
+            {
+                if (Source != mostrada)
+                    Navega(mostrada, Source);
+            };
+        }
 
         public Uri Source
         {
@@ -26,8 +38,9 @@ namespace FirstFloor.ModernUI.Windows.Controls
 
         private void Navega(Uri antiga, Uri nova)
         {
-            if (voltando)
+            if (voltando || !IsLoaded)
                 return;
+            mostrada = nova;
             string caminho = DefaultLinkNavigator.Separa(nova, out string fragmento);
             IContent atual = Content as IContent;
 
@@ -45,6 +58,7 @@ namespace FirstFloor.ModernUI.Windows.Controls
                 if (saindo.Cancel)
                 {
                     voltando = true;
+                    mostrada = antiga;
                     SetCurrentValue(SourceProperty, antiga);
                     voltando = false;
                     return;
