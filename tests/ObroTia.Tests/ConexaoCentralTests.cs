@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using Newtonsoft.Json.Linq;
 using ObroTia.Model;
@@ -48,6 +49,26 @@ namespace ObroTia.Tests
 
             Assert.Equal(ResultadoReq.Error, ConfigurationManager.grupoRamaisEnviaProgramacao());
             Assert.Equal("Modelos de central da programação e conectada diferentes!", ConfigurationManager.mensagemErro);
+        }
+
+        // Num domínio novo, como o programa ao iniciar sem central na USB.
+        [Fact]
+        public void SemCentralConectadaOEnvioRecusaComAMensagemDoModelo()
+        {
+            AppDomain inicio = AppDomain.CreateDomain("inicio", null, AppDomain.CurrentDomain.SetupInformation);
+            inicio.DoCallBack(EnviaSemCentral);
+
+            Assert.Equal(ResultadoReq.Error, inicio.GetData("resultado"));
+            Assert.Equal("Modelos de central da programação e conectada diferentes!", inicio.GetData("mensagem"));
+            AppDomain.Unload(inicio);
+        }
+
+        private static void EnviaSemCentral()
+        {
+            Programacao.DesconectaCentral();
+            Programacao.Nova();
+            AppDomain.CurrentDomain.SetData("resultado", ConfigurationManager.grupoRamaisEnviaProgramacao());
+            AppDomain.CurrentDomain.SetData("mensagem", ConfigurationManager.mensagemErro);
         }
 
         [Fact]

@@ -40,7 +40,7 @@ namespace ObroTia.Resources
 
         public static bool CENTRAL_CONECTADA = false;
 
-        public static string central_conectada;
+        public static string central_conectada = "";
         public static string nomeArquivoAberto = "";
         public static string nomeArquivoAbertoCompleto = "";
         public static bool menuVisivel = false;
