@@ -5,10 +5,12 @@
 // It answers the HTTP-style requests of ObroTia.Resources.HTTPMessage: GET informacoes[/...] and programacao[/...] read the
 // document; POST merges the JSON body into it (lists item by item on "indice", objects key by key) and writes the document
 // back to its file; GET bilhetes serves the tickets once, then empties the list and writes the file back.
+// Like a USB device it is plugged and unplugged: creating or removing that file is reported to the program.
 using System;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -18,12 +20,27 @@ namespace USBShared
     {
         public const string VARIAVEL_ARQUIVO = "OBROTIA_CENTRAL_SIMULADA";
         private static readonly object trava = new object();
+        private static Timer vigia;
 
         private static string Arquivo => Environment.GetEnvironmentVariable(VARIAVEL_ARQUIVO);
 
         public static bool Conectado()
         {
             return !string.IsNullOrEmpty(Arquivo) && File.Exists(Arquivo);
+        }
+
+        // Como um dispositivo USB: cerca de uma vez por segundo vê se a central foi conectada ou desconectada e avisa.
+        public static void Observa(Action<TipoEvento> notificacao)
+        {
+            bool conectado = Conectado();
+            vigia?.Dispose();
+            vigia = new Timer(_ =>
+            {
+                if (Conectado() == conectado)
+                    return;
+                conectado = !conectado;
+                notificacao(conectado ? TipoEvento.CONECTADO : TipoEvento.DESCONECTADO);
+            }, null, 1000, 1000);
         }
 
         // Recebe a requisição crua ("GET /caminho HTTP/1.1", cabeçalhos, linha em branco, corpo) e devolve a resposta crua.

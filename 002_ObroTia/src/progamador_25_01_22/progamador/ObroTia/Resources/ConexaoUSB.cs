@@ -15,6 +15,7 @@ namespace ObroTia.Resources
             this.log = log;
             if (DispositivoConectado())
                 notificacao(TipoEvento.CONECTADO);
+            CentralSimulada.Observa(notificacao);
         }
 
         public static bool DispositivoConectado()
