@@ -18,15 +18,19 @@ namespace FirstFloor.ModernUI.Windows.Controls
         private readonly Dictionary<string, object> paginas = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
         private bool voltando;
         private Uri mostrada;
+        private Uri pedida;
 
         // Pages are shown only while the frame is in a loaded window (so that they find the window's parts):
-        // a Source set before that is shown when the frame is loaded.
+        // a Source set before that is shown when the frame is loaded, with the fragment asked for before it
+        // when the later Source is the same page without one.
         public ModernFrame()
         {
             Loaded += (s, e) =>
             {
                 if (Source != mostrada)
-                    Navega(mostrada, Source);
+                    Navega(mostrada, DefaultLinkNavigator.MesmaPagina(pedida, Source) ? pedida : Source);
+                mostrada = Source;
+                pedida = null;
             };
         }
 
@@ -38,8 +42,14 @@ namespace FirstFloor.ModernUI.Windows.Controls
 
         private void Navega(Uri antiga, Uri nova)
         {
-            if (voltando || !IsLoaded)
+            if (voltando)
                 return;
+            if (!IsLoaded)
+            {
+                if (!DefaultLinkNavigator.MesmaPagina(pedida, nova) || nova.OriginalString.Contains("#"))
+                    pedida = nova;
+                return;
+            }
             mostrada = nova;
             string caminho = DefaultLinkNavigator.Separa(nova, out string fragmento);
             IContent atual = Content as IContent;
