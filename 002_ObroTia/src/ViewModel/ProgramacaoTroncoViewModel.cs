@@ -286,6 +286,7 @@ namespace ObroTia.ViewModel
                 //
                 Troncos = new List<TroncoModel>();
                 Troncos = ConfigurationManager.troncos;
+                Rotas = ConfigurationManager.rotas;
 
                 troncosDisplay = new List<ComboDescObject>();
 
@@ -365,7 +366,7 @@ namespace ObroTia.ViewModel
         public void Update()
         {
             Construtor();
-            IndiceTronco = IndiceTronco;
+            IndiceTronco = IndiceTronco < Troncos.Count ? IndiceTronco : 0;
             RaisePropertyChanged(String.Empty);
 
         }
@@ -506,6 +507,7 @@ namespace ObroTia.ViewModel
                 }
             }
 
+            Update();
             dlgCopiar.Close();
             Utils.growlNotifications.AddNotification(new Notification()
             {
