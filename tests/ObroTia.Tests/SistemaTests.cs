@@ -132,6 +132,7 @@ namespace ObroTia.Tests
             string central = Programacao.ConectaCentral();
             Sistema.mensagem_atendimento_diurna = 3;
             Sistema.tempo_apos_mensagem_atendimento = 5;
+            Sistema.mensagemDISAintegral = 2;
             Sistema.habilita_menu_atendimento = true;
 
             Assert.Equal(ResultadoReq.OK, ConfigurationManager.DISASalvaProgramacao());
@@ -139,6 +140,7 @@ namespace ObroTia.Tests
             Assert.True((bool)Salvo("sistema")[0]["habilita_menu_atendimento"]);
             Assert.Equal(ResultadoReq.OK, ConfigurationManager.DISAEnviaProgramacao());
             Assert.Equal(5, (int)NaCentral(central, "sistema")[0]["tempo_apos_mensagem_atendimento"]);
+            Assert.Equal(2, (int)NaCentral(central, "sistema")[0]["mensagemDISAintegral"]);
 
             ConfigurationManager.DISACarregaPadrao(true);
             Assert.Equal(0, Sistema.mensagem_atendimento_diurna);

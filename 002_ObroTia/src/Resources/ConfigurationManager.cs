@@ -2440,6 +2440,7 @@ namespace ObroTia.Resources
                 indice = 0,
                 mensagem_atendimento_diurna = sistemaEnviar.mensagem_atendimento_diurna,
                 mensagem_atendimento_noturna = sistemaEnviar.mensagem_atendimento_noturna,
+                mensagemDISAintegral = sistemaEnviar.mensagemDISAintegral,
                 tempo_apos_mensagem_atendimento = sistemaEnviar.tempo_apos_mensagem_atendimento,
                 espera_apos_mensagem_diurna = sistemaEnviar.espera_apos_mensagem_diurna,
                 espera_apos_mensagem_noturna = sistemaEnviar.espera_apos_mensagem_noturna,
