@@ -234,6 +234,7 @@ namespace ObroTia.ViewModel
         /// </summary>
         public async void ResultadosFiltradosExec()
         {
+            numero_pagina = 1;
             ConfigurationManager.telaLoading(true);
             await Task.Run(() =>
             {
@@ -250,6 +251,7 @@ namespace ObroTia.ViewModel
         {
             if (ModernDialog.ShowMessage("Tem certeza que deseja excluir estes bilhetes?\nEsta ação não poderá ser desfeita", "Alerta", MessageBoxButton.YesNo) == MessageBoxResult.Yes)
             {
+                numero_pagina = 1;
                 ConfigurationManager.telaLoading(true);
                 await Task.Run(() =>
                 {

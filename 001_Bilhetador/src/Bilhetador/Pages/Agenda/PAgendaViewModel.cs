@@ -268,7 +268,7 @@ namespace ObroTia.ViewModel
         private string _filtro;
         public string filtro {
             get { return _filtro; }
-            set { _filtro = value; UpdateTabela(_filtro); RaisePropertyChanged("filtro"); }
+            set { _filtro = value; numero_pagina = 1; UpdateTabela(_filtro); RaisePropertyChanged("filtro"); }
         }
 
         private void UpdateTabela(string filter) {
