@@ -3,8 +3,9 @@
 // top-level "bilhetes" array holding the PBX's call tickets). The environment variable OBROTIA_CENTRAL_SIMULADA names the
 // file it starts from: while it is set and the file exists the PBX is connected, otherwise none is.
 // It answers the HTTP-style requests of ObroTia.Resources.HTTPMessage: GET informacoes[/...] and programacao[/...] read the
-// document; POST merges the JSON body into it (lists item by item on "indice", objects key by key) and writes the document
-// back to its file; GET bilhetes serves the tickets once, then empties the list and writes the file back.
+// document; POST merges the JSON body into it (lists item by item on "indice", objects key by key, lists of identities
+// {"tipo", "indice"} replaced whole) and writes the document back to its file; GET bilhetes serves the tickets once,
+// then empties the list and writes the file back.
 // Like a USB device it is plugged and unplugged: creating or removing that file is reported to the program.
 using System;
 using System.IO;
@@ -105,10 +106,17 @@ namespace USBShared
         }
 
         // Objetos mesclam chave a chave; listas, item a item pelo "indice" (os demais valores são substituídos).
+        // Uma lista de identidades ({"tipo", "indice"}, em que "indice" é o número do ramal, não a posição) é trocada inteira.
         private static bool Mesclavel(JToken alvo, JToken novo)
         {
             return alvo is JObject && novo is JObject
-                || alvo is JArray && novo is JArray && novo.All(item => item is JObject && item["indice"] is JValue);
+                || alvo is JArray && novo is JArray && novo.All(item => item is JObject && item["indice"] is JValue)
+                    && !novo.Concat(alvo).Any(Identidade);
+        }
+
+        private static bool Identidade(JToken item)
+        {
+            return item is JObject objeto && objeto.Count == 2 && objeto["tipo"] != null && objeto["indice"] != null;
         }
 
         private static void Mescla(JToken alvo, JToken novo)

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Newtonsoft.Json.Linq;
 using ObroTia.Model;
 using ObroTia.Resources;
@@ -30,11 +31,15 @@ namespace ObroTia.Tests
             Programacao.Nova();
             string arquivo = Programacao.ConectaCentral();
             ConfigurationManager.grupoRamal[1].tempo_desvio = 30;
+            ConfigurationManager.grupoRamal[1].ramais[0] = ConfigurationManager.ramais[4];
+            ConfigurationManager.grupoRamal[1].ramais[1] = ConfigurationManager.ramais[5];
             Assert.Equal(ResultadoReq.OK, ConfigurationManager.grupoRamaisSalvaProgramacao());
 
             Assert.Equal(ResultadoReq.OK, ConfigurationManager.grupoRamaisEnviaProgramacao());
 
-            Assert.Equal(30, (int)Programacao.Central(arquivo)["programacao"]["grupo_ramal"][1]["tempo_desvio"]);
+            JToken grupo = Programacao.Central(arquivo)["programacao"]["grupo_ramal"][1];
+            Assert.Equal(30, (int)grupo["tempo_desvio"]);
+            Assert.Equal(new[] { 4, 5, 0, 0, 0, 0, 0 }, grupo["ramais"].Select(ramal => (int)ramal["indice"]));
             Programacao.Nova();
             ConfigurationManager.programacaoLerProgramacoes();
             Assert.Equal(30, ConfigurationManager.grupoRamal[1].tempo_desvio);
