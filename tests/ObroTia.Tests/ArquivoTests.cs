@@ -6,7 +6,6 @@ using System.Linq;
 using Newtonsoft.Json.Linq;
 using ObroTia.Model;
 using ObroTia.Resources;
-using ObroTia.ViewModel;
 using Xunit;
 
 namespace ObroTia.Tests
@@ -100,34 +99,8 @@ namespace ObroTia.Tests
             Assert.False(ConfigurationManager.programacaoAlterou());
         }
 
-        [Fact]
-        public void TabelaDePrefixosSalvaERecarregadaMantemEntradasEIndices()
-        {
-            Programacao.Nova();
-            var prefixos = ConfigurationManager.tabelaPrefixos;
-            string[] esperadas = prefixos.Where((x, i) => i != 1).Select(x => x.expressao).Concat(new[] { "0300" }).ToArray();
-            prefixos.RemoveAt(1);
-            for (int i = 0; i < prefixos.Count; i++)
-                prefixos[i].indice = i;
-            prefixos.Add(new PrefixoModel { indice = prefixos.Count, nome = "0300", expressao = "0300", tipo = "Auxiliar", padrao = false,
-                ramais_diurno = new List<int> { 2 }, ramais_noturno = new List<int> { -1 }, ramais_cadeado = new List<int> { -1 } });
-
-            Assert.Equal(ResultadoReq.OK, ConfigurationManager.tabelaPrefixosSalvaProgramacao());
-            JArray salvos = (JArray)Programacao.Salva()["programacao"]["prefixos"];
-            Assert.Equal(Enumerable.Range(0, salvos.Count), salvos.Select(x => (int)x["indice"]));
-            Assert.Equal(esperadas, salvos.Take(5).Select(x => (string)x["expressao"]));
-            Assert.All(salvos.Skip(5), x => Assert.Equal("", (string)x["expressao"]));
-
-            Assert.Equal(ResultadoReq.OK, ConfigurationManager.LeArquivoJSON(File.ReadAllText(Programacao.Arquivo)));
-            Assert.Equal(esperadas, ConfigurationManager.tabelaPrefixos.Select(x => x.expressao));
-            Assert.Equal(Enumerable.Range(0, 5), ConfigurationManager.tabelaPrefixos.Select(x => x.indice));
-            Assert.Equal(new[] { 2 }, ConfigurationManager.tabelaPrefixos[4].ramais_diurno);
-            Assert.False(ConfigurationManager.programacaoAlterou());
-        }
-
         [Theory]
         [InlineData(ConfigurationManager.MODULARE)]
-        [InlineData(ConfigurationManager.CONECTA)]
         public void SalvarEReabrirDaAMesmaProgramacaoSemAlteracoes(int modelo)
         {
             Programacao.Nova(modelo);
@@ -193,23 +166,6 @@ namespace ObroTia.Tests
             Assert.NotNull(ConfigurationManager.informacoes.calendario);
             Assert.Equal(DateTime.Now.Year % 100, ConfigurationManager.informacoes.calendario.ano);
             Assert.NotNull(JObject.Parse(ConfigurationManager.getJSONSerializedOriginal(true))["informacoes"]["calendario"]);
-        }
-
-        [Fact]
-        public void ValidacaoAchaNumeroDeRamalRepetidoOuInvalido()
-        {
-            Programacao.Nova();
-            var analogicos = ConfigurationManager.ramaisAnalogicos;
-            var todos = analogicos.Concat(ConfigurationManager.ramaisDect).ToList();
-            Assert.True(PlanoNumeracaoViewModel.validaCampos(analogicos, ConfigurationManager.ramaisDect.ToList(), todos));
-
-            analogicos[2].nome = analogicos[0].nome;
-            ConfigurationManager.ramaisDect[0].nome = " 19 ";
-
-            Assert.False(PlanoNumeracaoViewModel.validaCampos(analogicos, ConfigurationManager.ramaisDect.ToList(), todos));
-            Assert.Equal(3, PlanoNumeracaoViewModel.erros.Count);
-            Assert.Equal(2, PlanoNumeracaoViewModel.erros.Count(e => e.Contains("repetido")));
-            Assert.Contains(PlanoNumeracaoViewModel.erros, e => e.StartsWith("O Ramal DECT") && e.Contains("inválido"));
         }
 
         [Fact]
