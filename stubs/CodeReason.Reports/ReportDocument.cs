@@ -4,9 +4,7 @@
 // Template convention (XamlData is a FlowDocument in the WPF presentation namespace):
 // - a Run whose Tag is a name in ReportDocumentValues gets that value as its text;
 // - a Table whose Tag is a DataTable's TableName gets one TableRow per DataRow appended in a new TableRowGroup,
-//   one cell per DataColumn, in the DataTable's column order (the template writes the header row itself);
-// - relative image paths are taken from XamlImagePath, relative to the program's folder;
-// - PageWidth/PageHeight default to A4 portrait when the template does not set them.
+//   one cell per DataColumn, in the DataTable's column order (the template writes the header row itself).
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -33,12 +31,9 @@ namespace CodeReason.Reports
 
         public XpsDocument CreateXpsDocument(ReportData data)
         {
-            var contexto = new ParserContext();
-            if (!string.IsNullOrEmpty(XamlImagePath))
-                contexto.BaseUri = new Uri(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, XamlImagePath.Replace('\\', Path.DirectorySeparatorChar)));
             FlowDocument documento;
             using (var xaml = new MemoryStream(Encoding.UTF8.GetBytes(XamlData)))
-                documento = (FlowDocument)XamlReader.Load(xaml, contexto);
+                documento = (FlowDocument)XamlReader.Load(xaml);
 
             List<object> elementos = Elementos(documento).ToList();
             foreach (Run run in elementos.OfType<Run>())
@@ -62,8 +57,6 @@ namespace CodeReason.Reports
                 tabela.RowGroups.Add(linhas);
             }
 
-            if (double.IsNaN(documento.PageWidth)) documento.PageWidth = 793.7;
-            if (double.IsNaN(documento.PageHeight)) documento.PageHeight = 1122.5;
             if (double.IsNaN(documento.ColumnWidth)) documento.ColumnWidth = documento.PageWidth;
             DocumentPaginator paginas = ((IDocumentPaginatorSource)documento).DocumentPaginator;
             paginas.PageSize = new Size(documento.PageWidth, documento.PageHeight);

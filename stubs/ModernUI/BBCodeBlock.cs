@@ -1,5 +1,5 @@
 // Stands in for ModernUI's BBCodeBlock (FirstFloor.ModernUI.Windows.Controls): a TextBlock that shows its
-// BBCode text with [b], [i], [u] and [url=/Pages/X.xaml#fragment|_top]text[/url] (a link to that page).
+// BBCode text with [b], [u] and [url=/Pages/X.xaml#fragment|_top]text[/url] (a link to that page).
 using System;
 using System.Text.RegularExpressions;
 using System.Windows;
@@ -11,7 +11,7 @@ namespace FirstFloor.ModernUI.Windows.Controls
 {
     public class BBCodeBlock : TextBlock
     {
-        internal static readonly Regex Marcas = new Regex(@"\[(/?)(b|i|u|url)(?:=([^\]]*))?\]", RegexOptions.IgnoreCase);
+        internal static readonly Regex Marcas = new Regex(@"\[(/?)(b|u|url)(?:=([^\]]*))?\]", RegexOptions.IgnoreCase);
 
         public static readonly DependencyProperty BBCodeProperty = DependencyProperty.Register(
             nameof(BBCode), typeof(string), typeof(BBCodeBlock),
@@ -29,7 +29,7 @@ namespace FirstFloor.ModernUI.Windows.Controls
             if (string.IsNullOrEmpty(texto))
                 return;
 
-            int negrito = 0, italico = 0, sublinhado = 0, inicio = 0;
+            int negrito = 0, sublinhado = 0, inicio = 0;
             Hyperlink link = null;
 
             void Adiciona(string parte)
@@ -38,7 +38,6 @@ namespace FirstFloor.ModernUI.Windows.Controls
                     return;
                 var run = new Run(parte);
                 if (negrito > 0) run.FontWeight = FontWeights.Bold;
-                if (italico > 0) run.FontStyle = FontStyles.Italic;
                 if (sublinhado > 0) run.TextDecorations = System.Windows.TextDecorations.Underline;
                 if (link != null) link.Inlines.Add(run); else Inlines.Add(run);
             }
@@ -51,7 +50,6 @@ namespace FirstFloor.ModernUI.Windows.Controls
                 switch (marca.Groups[2].Value.ToLowerInvariant())
                 {
                     case "b": negrito = Math.Max(0, negrito + passo); break;
-                    case "i": italico = Math.Max(0, italico + passo); break;
                     case "u": sublinhado = Math.Max(0, sublinhado + passo); break;
                     default:
                         link = null;

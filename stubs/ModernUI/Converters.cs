@@ -1,14 +1,6 @@
-// Stands in for ModernUI's FirstFloor.ModernUI.Windows.Converters namespace (ObroTia only imports it).
-using System;
-using System.Globalization;
-using System.Windows.Data;
-
+// Stands in for ModernUI's FirstFloor.ModernUI.Windows.Converters namespace: ObroTia only imports it, so it holds one
+// empty type only to let those using directives compile.
 namespace FirstFloor.ModernUI.Windows.Converters
 {
-    public class ToUpperConverter : IValueConverter
-    {
-        public object Convert(object value, Type targetType, object parameter, CultureInfo culture) => value?.ToString().ToUpper(culture);
-
-        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotSupportedException();
-    }
+    public static class Marcador { }
 }

@@ -13,7 +13,6 @@ namespace FirstFloor.ModernUI.Presentation
     public class LinkGroup
     {
         public string DisplayName { get; set; }
-        public string GroupKey { get; set; }
         public LinkCollection Links { get; } = new LinkCollection();
     }
 

@@ -16,7 +16,6 @@ namespace FirstFloor.ModernUI.Windows.Controls
                 (d, e) => ((ModernFrame)d).Navega((Uri)e.OldValue, (Uri)e.NewValue)));
 
         private readonly Dictionary<string, object> paginas = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
-        private bool voltando;
         private Uri mostrada;
         private Uri pedida;
 
@@ -42,8 +41,6 @@ namespace FirstFloor.ModernUI.Windows.Controls
 
         private void Navega(Uri antiga, Uri nova)
         {
-            if (voltando)
-                return;
             if (!IsLoaded)
             {
                 if (!DefaultLinkNavigator.MesmaPagina(pedida, nova) || nova.OriginalString.Contains("#"))
@@ -63,17 +60,8 @@ namespace FirstFloor.ModernUI.Windows.Controls
 
             if (atual != null)
             {
-                var saindo = new NavigatingCancelEventArgs { Source = nova };
-                atual.OnNavigatingFrom(saindo);
-                if (saindo.Cancel)
-                {
-                    voltando = true;
-                    mostrada = antiga;
-                    SetCurrentValue(SourceProperty, antiga);
-                    voltando = false;
-                    return;
-                }
-                atual.OnNavigatedFrom(new NavigationEventArgs { Source = nova });
+                atual.OnNavigatingFrom(new NavigatingCancelEventArgs());
+                atual.OnNavigatedFrom(new NavigationEventArgs());
             }
 
             object pagina = null;
@@ -93,7 +81,7 @@ namespace FirstFloor.ModernUI.Windows.Controls
 
             if (pagina is IContent proxima)
             {
-                proxima.OnNavigatedTo(new NavigationEventArgs { Source = nova });
+                proxima.OnNavigatedTo(new NavigationEventArgs());
                 if (fragmento != null)
                     proxima.OnFragmentNavigation(new FragmentNavigationEventArgs { Fragment = fragmento });
             }

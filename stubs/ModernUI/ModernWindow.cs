@@ -41,7 +41,7 @@ namespace FirstFloor.ModernUI.Windows.Controls
         public static MessageBoxResult ShowMessage(string text, string title, MessageBoxButton button, Window owner = null)
         {
             string mensagem = BBCodeBlock.Marcas.Replace(text ?? string.Empty, string.Empty);
-            return owner == null ? MessageBox.Show(mensagem, title, button) : MessageBox.Show(owner, mensagem, title, button);
+            return MessageBox.Show(mensagem, title, button);
         }
     }
 

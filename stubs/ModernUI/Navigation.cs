@@ -21,21 +21,12 @@ namespace FirstFloor.ModernUI.Windows
 
 namespace FirstFloor.ModernUI.Windows.Navigation
 {
-    public enum NavigationType
-    {
-        New,
-        Refresh
-    }
-
     public class NavigationEventArgs : EventArgs
     {
-        public Uri Source { get; set; }
-        public NavigationType NavigationType { get; set; }
     }
 
     public class NavigatingCancelEventArgs : NavigationEventArgs
     {
-        public bool Cancel { get; set; }
     }
 
     public class FragmentNavigationEventArgs : EventArgs

@@ -11,7 +11,7 @@ namespace GalaSoft.MvvmLight.Command
 
         public RelayCommand(Action execute, Func<bool> canExecute = null)
         {
-            this.execute = execute ?? throw new ArgumentNullException(nameof(execute));
+            this.execute = execute;
             this.canExecute = canExecute;
         }
 
@@ -33,7 +33,7 @@ namespace GalaSoft.MvvmLight.Command
 
         public RelayCommand(Action<T> execute, Func<T, bool> canExecute = null)
         {
-            this.execute = execute ?? throw new ArgumentNullException(nameof(execute));
+            this.execute = execute;
             this.canExecute = canExecute;
         }
 
