@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text.RegularExpressions;
 using FeserWard.Controls;
 using ObroTia;
@@ -24,7 +25,8 @@ namespace ObroTia
             searchTerm = searchTerm.Replace("+", "");
 
             Regex myRegex = new Regex(Regex.Escape(searchTerm), RegexOptions.IgnoreCase);
-            return all.FindAll(s => myRegex.IsMatch(s));
+            return all.FindAll(s => myRegex.IsMatch(s)).Take(maxResults);
+
         }
     }
 }

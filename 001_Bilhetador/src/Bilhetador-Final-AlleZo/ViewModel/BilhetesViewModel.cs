@@ -188,7 +188,7 @@ namespace ObroTia.ViewModel
 
         public async void PaginaMaisExec()
         {
-            if (numero_pagina == total_paginas)
+            if (numero_pagina >= total_paginas)
                 return;
             numero_pagina++;
             ConfigurationManager.telaLoading(true);
@@ -467,6 +467,13 @@ namespace ObroTia.ViewModel
                 registros_inicio = ((numero_pagina - 1) * quantidadeRegistros) + 1;
                 int registros_fim_temp = registros_inicio + quantidadeRegistros - 1;
                 registros_fim = (registros_fim_temp) > total_registros ? total_registros : registros_fim_temp;
+            }
+            else
+            {
+                total_registros = 0;
+                total_paginas = 0;
+                registros_inicio = 0;
+                registros_fim = 0;
             }
         }
         #endregion

@@ -54,10 +54,11 @@ namespace ObroTia.ViewModel
 
         public void PaginaMaisExec() 
         {
-            if (this.numero_pagina == this.total_paginas)
+            if (this.numero_pagina >= this.total_paginas)
             {
                 return;
             }
+
             this.numero_pagina = this.numero_pagina + 1;
             this.UpdateTabela(this.filtro);
         }
@@ -280,6 +281,17 @@ namespace ObroTia.ViewModel
                 int registros_fim_temp = this.registros_inicio + this.quantidadeRegistros - 1;
                 this.total_registros = registrosReport.Count(); 
                 this.registros_fim = registros_fim_temp > this.total_registros ? this.total_registros : registros_fim_temp;
+            }
+            else if (this.numero_pagina > 1) {
+                this.numero_pagina = this.numero_pagina - 1;
+                UpdateTabela(filter);
+            }
+            else {
+                registrosReport = registros;
+                total_paginas = 0;
+                this.registros_inicio = 0;
+                this.total_registros = 0;
+                this.registros_fim = 0;
             }
         }
     }
