@@ -38,15 +38,14 @@ namespace ObroTia
                 File.WriteAllText(ConfigurationManager.path_arquivo_log + "log_programador.txt", string.Empty);
                 ostrm = new FileStream(ConfigurationManager.path_arquivo_log + "log_programador.txt", FileMode.OpenOrCreate, FileAccess.Write);
                 writer = new StreamWriter(ostrm);
+                Console.SetOut(writer);
+                Console.SetError(writer);
             }
             catch (Exception err)
             {
                 Console.WriteLine("Cannot open log_programador.txt for writing");
                 Console.WriteLine(err.Message);
-                return;
             }
-            Console.SetOut(writer);
-            Console.SetError(writer);
 
             USQLite.createNewDatabase();
             USQLite.connectToDatabase();

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -70,6 +71,9 @@ namespace ObroTia.Tests
             p["ramal"][2]["nome"] = "45";
             p["ramal"][2]["nomeString"] = "Portaria";
             p["ramal"][2]["destino_desvio_ocupado"] = JObject.FromObject(new { tipo = "grupo_ramal", indice = 1 });
+            p["ramal"][2]["hora_ultimo_disparo"] = 8;
+            p["ramal"][2]["minuto_ultimo_disparo"] = 15;
+            ((JObject)p["ramal"][2]).Remove("senha");
             p["juntor"][1]["atendedor_noturno"] = JObject.FromObject(new { tipo = "ramal", indice = 3 });
             p["juntor"][1]["tempo_transbordo"] = 25;
             p["ti"][0]["ramal"] = JObject.FromObject(new { tipo = "ramal", indice = 4 });
@@ -84,6 +88,8 @@ namespace ObroTia.Tests
 
             RamalModel ramal = ConfigurationManager.ramais[2];
             Assert.Equal(("45", "Portaria", "grupo_ramal", 1), (ramal.nome, ramal.nomeString, ramal.destino_desvio_ocupado.tipo, ramal.destino_desvio_ocupado.indice));
+            Assert.Equal("08:15", ramal.horaFormatadaUltimoDisparo);
+            Assert.Null(((IDataErrorInfo)ramal)["senha"]);
             TroncoModel tronco = ConfigurationManager.troncos[1];
             Assert.Equal(("ramal", 3, 25), (tronco.atendedor_noturno.tipo, tronco.atendedor_noturno.indice, tronco.tempo_transbordo));
             Assert.Equal(("ramal", 4), (ConfigurationManager.ti[0].ramal.tipo, ConfigurationManager.ti[0].ramal.indice));
@@ -91,6 +97,7 @@ namespace ObroTia.Tests
             Assert.Equal(("ramal", 5), (ConfigurationManager.grupoRamal[0].ramais[0].tipo, ConfigurationManager.grupoRamal[0].ramais[0].indice));
             Assert.Equal(("ramal", 6), (ConfigurationManager.grupoCS[1].secretaria2.tipo, ConfigurationManager.grupoCS[1].secretaria2.indice));
             Assert.Equal("invalido", ConfigurationManager.troncos[1].atendedor_transbordo.tipo);
+            Assert.False(ConfigurationManager.troncos[1].atendedor_transbordo.Equals(null));
             PrefixoModel prefixo = ConfigurationManager.tabelaPrefixos[5];
             Assert.Equal((5, "0800", "Auxiliar", 2, 1), (prefixo.indice, prefixo.expressao, prefixo.tipo, prefixo.indice_rota, prefixo.categoria));
             Assert.Equal(new[] { 0, 3 }, prefixo.ramais_diurno);
@@ -145,6 +152,7 @@ namespace ObroTia.Tests
                 () => ConfigurationManager.feriados[0].dia = 25,
                 () => ConfigurationManager.agendaGeral[0].numero = "33334444",
                 () => ConfigurationManager.codigoParticular[0].senha = "1234",
+                () => ConfigurationManager.grupoRamal[0].ramais.RemoveAt(6),
             };
             foreach (Action edicao in edicoes)
             {

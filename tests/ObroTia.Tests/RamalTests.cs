@@ -227,9 +227,12 @@ namespace ObroTia.Tests
             List<RamalModel> dect = ConfigurationManager.ramaisDect.ToList();
             Assert.True(PlanoNumeracaoViewModel.validaCampos(analogicos, dect, ConfigurationManager.ramais));
 
-            analogicos[0].nome = "40";
-            Assert.False(PlanoNumeracaoViewModel.validaCampos(analogicos, dect, ConfigurationManager.ramais));
-            Assert.Contains("posição [u][b]0[/b][/u] está com o número inválido", PlanoNumeracaoViewModel.erros.Single());
+            foreach (string invalido in new[] { "40", "20a" })
+            {
+                analogicos[0].nome = invalido;
+                Assert.False(PlanoNumeracaoViewModel.validaCampos(analogicos, dect, ConfigurationManager.ramais));
+                Assert.Contains("posição [u][b]0[/b][/u] está com o número inválido", PlanoNumeracaoViewModel.erros.Single());
+            }
 
             analogicos[0].nome = " 31 ";
             Assert.False(PlanoNumeracaoViewModel.validaCampos(analogicos, dect, ConfigurationManager.ramais));

@@ -189,9 +189,15 @@ namespace ObroTia.Tests
             Assert.Equal(5, ConfigurationManager.porteiros[0].posicaoFisica);
             Assert.Equal(1, ConfigurationManager.porteiros[0].tipo_porteiro);
 
+            // Passar a genérico leva o porteiro à última posição, com o driver que a leitura entende como genérico.
+            ConfigurationManager.porteiros[0].tipo_porteiro = 2;
+            Assert.Equal(ResultadoReq.OK, ConfigurationManager.porteirosEnviaProgramacao());
+            Assert.Equal("porteiro/interface", (string)NaCentral(central, "fxs")[11]["driver"]);
+            Assert.Equal("ramal", (string)NaCentral(central, "fxs")[5]["objeto"]["tipo"]);
+
             ConfigurationManager.porteiroCarregaPadrao(true);
             Assert.Equal(30, ConfigurationManager.porteiros[0].tempo_atendimento);
-            Assert.Equal("ramal", ConfigurationManager.fxs[5].objeto.tipo);
+            Assert.Equal("ramal", ConfigurationManager.fxs[11].objeto.tipo);
         }
 
         [Fact]
@@ -219,11 +225,15 @@ namespace ObroTia.Tests
             fxs[4]["driver"] = "porteiro/callazo";
             fxs[5]["objeto"] = new JObject { ["tipo"] = "porteiro", ["indice"] = 7 };
             fxs[6]["objeto"] = new JObject { ["tipo"] = "alarme", ["indice"] = 0 };
+            fxs[0]["objeto"] = new JObject { ["tipo"] = "porteiro", ["indice"] = 1 };
+            fxs[0]["driver"] = "porteiro/callazo";
 
             Assert.Equal(ResultadoReq.OK, ConfigurationManager.LeArquivoJSON(arquivo.ToString()));
             Assert.Equal(4, ConfigurationManager.porteiros[0].posicaoFisica);
             Assert.Equal(1, ConfigurationManager.porteiros[0].tipo_porteiro);
             Assert.Equal(6, Sistema.posicaoFisicaAlarme1);
+            Assert.Equal(0, ConfigurationManager.porteiros[1].posicaoFisica);
+            Assert.Equal("porteiro", ConfigurationManager.fxs[0].objeto.tipo);
         }
 
         [Fact]
@@ -263,6 +273,11 @@ namespace ObroTia.Tests
             Assert.Null(tela["senha_zona_alarme1"]);
             Sistema.senha_zona_alarme2 = "22";
             Assert.Equal("Senha deve ter 4 caracteres", tela["senha_zona_alarme2"]);
+
+            // As senhas das zonas podem ficar vazias, as duas.
+            Sistema.senha_zona_alarme1 = "";
+            Sistema.senha_zona_alarme2 = "";
+            Assert.True(AlarmeViewModel.validaCampos(Sistema));
         }
 
         [Fact]

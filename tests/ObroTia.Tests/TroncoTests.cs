@@ -204,6 +204,13 @@ namespace ObroTia.Tests
             Assert.False(CadenciaPersonalizadaViewModel.validaCampos());
             Assert.Contains("Ciclo 2[/u][/b] está incompleto", CadenciaPersonalizadaViewModel.erros.Single());
             Assert.Equal("0104000200", cadencia.expression);
+
+            // Apagar o ciclo 1 traz para o seu lugar o ciclo seguinte, mesmo sem tempo ligado.
+            cadencia.ciclos[1].tempo_ligado = 0;
+            cadencia.ciclos[1].tempo_desligado = 300;
+            cadencia.ciclos[0].tempo_ligado = 0;
+            cadencia.ciclos[0].tempo_desligado = 0;
+            Assert.Equal((0, 300), (cadencia.ciclos[0].tempo_ligado, cadencia.ciclos[0].tempo_desligado));
         }
 
         [Fact]

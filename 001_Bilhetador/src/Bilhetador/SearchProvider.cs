@@ -26,7 +26,6 @@ namespace ObroTia
 
             Regex myRegex = new Regex(Regex.Escape(searchTerm), RegexOptions.IgnoreCase);
             return all.FindAll(s => myRegex.IsMatch(s)).Take(maxResults);
-
         }
     }
 }

@@ -221,7 +221,10 @@ namespace ObroTia.Resources
                 Logger.Log(even.ToString());
                 string resultadoValidador = ValidateJSON(conteudo);
                 mostraMensagemErro("Erro na leitura das programações!", resultadoValidador + "\r\n\r\n" + even.ToString());
-                LeArquivoJSON(_conteudoArquivoJsonBackup);
+                // volta ao conteúdo anterior uma vez só: se ele também falhar, não tenta de novo o que acabou de falhar
+                _conteudoArquivoJson = _conteudoArquivoJsonBackup;
+                if (_conteudoArquivoJsonBackup != null && _conteudoArquivoJsonBackup != conteudo)
+                    LeArquivoJSON(_conteudoArquivoJsonBackup);
                 return ResultadoReq.Error;
             }
             return ResultadoReq.OK;
@@ -414,6 +417,7 @@ namespace ObroTia.Resources
             catch (System.Exception ex)
             {
                 Logger.Log(ex.ToString());
+                throw;
             }
         }
 

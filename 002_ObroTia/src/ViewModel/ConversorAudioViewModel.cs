@@ -181,6 +181,12 @@ namespace ObroTia.ViewModel
 
         public void ConverterArquivoExec()
         {
+            if (string.IsNullOrEmpty(NomeArquivoEscolhido) || string.IsNullOrEmpty(DestinoArquivoConvertido))
+            {
+                FirstFloor.ModernUI.Windows.Controls.ModernDialog.ShowMessage("Escolha o arquivo de áudio e o destino.", "Alerta", MessageBoxButton.OK);
+                return;
+            }
+
             Resources.ConfigurationManager.telaLoading(true);
 
             var task = Task.Run(() =>
@@ -189,7 +195,10 @@ namespace ObroTia.ViewModel
 
             }).ContinueWith(antecedent =>
             {
-                callback_Conversao();
+                if (antecedent.IsFaulted)
+                    callback_CortaAudio(false);
+                else
+                    callback_Conversao();
             });
 
         }
@@ -202,7 +211,9 @@ namespace ObroTia.ViewModel
                 cortaAudio();
             }).ContinueWith(antecedent =>
             {
-                callback_CortaAudio();
+                if (antecedent.IsFaulted)
+                    System.Windows.Forms.MessageBox.Show(antecedent.Exception.InnerException.ToString());
+                callback_CortaAudio(!antecedent.IsFaulted);
             });
             
 
@@ -229,13 +240,16 @@ namespace ObroTia.ViewModel
 
         }
 
-        private void callback_CortaAudio()
+        private void callback_CortaAudio(bool sucesso)
         {
             File.Delete(System.IO.Path.GetTempPath() + "\\" + tipoMensagem + ".wav");
 
             System.Windows.Application.Current.Dispatcher.Invoke(delegate
             {
                 Resources.ConfigurationManager.telaLoading(false);
+
+                if (!sucesso)
+                    return;
 
                 Resources.Utils.growlNotifications.AddNotification(
                     new GrowlNotifications.Notification()
@@ -252,7 +266,7 @@ namespace ObroTia.ViewModel
         {
             try
             {
-                string extensaoArquivo = Path.GetExtension(openFileDialog1.FileName);
+                string extensaoArquivo = Path.GetExtension(NomeArquivoEscolhido);
 
                 string destinoArquivo = Path.GetTempPath() + "\\" + tipoMensagem + ".wav";
 
@@ -277,6 +291,7 @@ namespace ObroTia.ViewModel
             catch (Exception ex)
             {
                 System.Windows.Forms.MessageBox.Show(ex.ToString());
+                throw;
             }
         }
 

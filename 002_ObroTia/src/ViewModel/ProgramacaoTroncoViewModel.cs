@@ -924,7 +924,12 @@ namespace ObroTia.ViewModel
                 ConfigurationManager.telaLoading(true);
 
 
-                Task.Run<ResultadoReq>(() => ConfigurationManager.troncoProgramacaoEnviaProgramacao(IndiceTronco)).ContinueWith((antecedent) => callback_EnviaProgramacao(antecedent.Result));
+                Task.Run<ResultadoReq>(() => ConfigurationManager.troncoProgramacaoEnviaProgramacao(IndiceTronco)).ContinueWith((antecedent) =>
+                {
+                    if (antecedent.IsFaulted)
+                        ConfigurationManager.mensagemErro = antecedent.Exception.InnerException.Message;
+                    callback_EnviaProgramacao(antecedent.IsFaulted ? ResultadoReq.Error : antecedent.Result);
+                });
 
             }
             else
@@ -936,7 +941,12 @@ namespace ObroTia.ViewModel
 
                 ConfigurationManager.telaLoading(true);
 
-                Task.Run<ResultadoReq>(() => ConfigurationManager.troncoProgramacaoEnviaProgramacao(-1)).ContinueWith((antecedent) => callback_EnviaProgramacao(antecedent.Result));
+                Task.Run<ResultadoReq>(() => ConfigurationManager.troncoProgramacaoEnviaProgramacao(-1)).ContinueWith((antecedent) =>
+                {
+                    if (antecedent.IsFaulted)
+                        ConfigurationManager.mensagemErro = antecedent.Exception.InnerException.Message;
+                    callback_EnviaProgramacao(antecedent.IsFaulted ? ResultadoReq.Error : antecedent.Result);
+                });
             }
 
             dlgProgPadrao.Close();

@@ -304,7 +304,7 @@ namespace ObroTia.ViewModel
                 ModernDialog.ShowMessage("Prefixo inválido!", "Aviso", button);
                 return;
             }
-            if (tipoPrefixoEdit.Equals("Auxiliar"))
+            if (tipoPrefixoEdit.Equals("Auxiliar") && !TabelaPrefixoEditando.tipo.Equals("Auxiliar"))
             {
                 if (Prefixos.Where(x => x.tipo == "Auxiliar").Count() == 18)
                 {

@@ -116,7 +116,8 @@ namespace ObroTia.Model
             bool equals = false;
 
             equals = (this.tipo_grupo == ((GrupoRamalModel)obj).tipo_grupo &&
-                this.tempo_desvio == ((GrupoRamalModel)obj).tempo_desvio);
+                this.tempo_desvio == ((GrupoRamalModel)obj).tempo_desvio &&
+                this.ramais.Count == ((GrupoRamalModel)obj).ramais.Count);
 
             //se ja nao é igual, retornar falso.
             if (!equals)

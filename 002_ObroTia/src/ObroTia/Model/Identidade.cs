@@ -39,7 +39,7 @@ namespace ObroTia.Model
 
         public override bool Equals(object obj)
         {
-            if (obj.GetType() != GetType())
+            if (obj == null || obj.GetType() != GetType())
                 return false;
 
             return this.indice == ((Identidade)obj).indice && this.tipo == ((Identidade)obj).tipo;

@@ -51,7 +51,7 @@ namespace ObroTia.Model
 
         public override bool Equals(object obj)
         {
-            if (obj.GetType() != GetType())
+            if (obj == null || obj.GetType() != GetType())
                 return false;
 
             return this.indice == ((InvalidoModel)obj).indice && this.tipo == ((InvalidoModel)obj).tipo;

@@ -119,6 +119,8 @@ namespace ObroTia.Model
                         // logo nao é necessario chamar o metodo getMaximoFxsSuportado() que poderia gerar 
                         // exception em caso de nulo, pois a configuracao pode nao estar carregada ainda
                         posicaoFisica = ConfigurationManager.fxs.Last().indice;
+                        // o driver foi escrito com o tipo anterior: o genérico é lido de volta como "porteiro/interface"
+                        ConfigurationManager.fxs[posicaoFisica].driver = "porteiro/interface";
                         porteiroHabilitado = true;
                         porteiroInterface = false;
                         break;
@@ -221,7 +223,7 @@ namespace ObroTia.Model
             this.indice = indice;
             this.destino_atendedor_interno = destino_atendedor_interno;
             this.tipo_porteiro = tipo_porteiro;
-            this.posicaoFisica = -1;
+            this._posicaoFisica = -1;
             tipo = "porteiro";
             display = "Porteiro " + (indice + 1);
         }

@@ -181,7 +181,9 @@ namespace ObroTia.ViewModel
             {
                 erros.Add("A Senha de Alarme [b][u]Geral[/u][/b] deve ter 4 caracteres!");
             }
-            if (sistema.senha_alarme_geral == sistema.senha_zona_alarme1 || sistema.senha_alarme_geral == sistema.senha_zona_alarme2 || sistema.senha_zona_alarme1 == sistema.senha_zona_alarme2)
+            // senhas vazias não são programadas, então não contam como iguais
+            if ((sistema.senha_alarme_geral.Length > 0 && (sistema.senha_alarme_geral == sistema.senha_zona_alarme1 || sistema.senha_alarme_geral == sistema.senha_zona_alarme2))
+                || (sistema.senha_zona_alarme1.Length > 0 && sistema.senha_zona_alarme1 == sistema.senha_zona_alarme2))
             {
                 erros.Add("A Senhas das Zonas e Geral têm que ser diferentes!");
             }

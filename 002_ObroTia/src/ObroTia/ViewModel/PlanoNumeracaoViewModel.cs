@@ -81,7 +81,7 @@ namespace ObroTia.ViewModel
         public static bool validaCampos(List<RamalModel> ramais_analogicos, List<RamalModel> ramais_dect, List<RamalModel> ramais)
         {
             erros = new List<string>();
-            Regex regex = new Regex(@"^[2-3]{1}[0-9]+");
+            Regex regex = new Regex(@"^[2-3]{1}[0-9]+$");
 
             for (int i = 0; i < ramais_analogicos.Count; i++)
             {

@@ -129,11 +129,6 @@ namespace ObroTia.ViewModel
 					Message = "Programação padrão de Porteiros aplicada."
 				});
 			}
-			else
-			{
-				ModernDialog.ShowMessage(ConfigurationManager.mensagemErro, "erro", MessageBoxButton.OK);
-				ConfigurationManager.mensagemErroClear();
-			}
 		}
 
 		public RelayCommand AbreCancelaProgramacaoModal { get; private set; }

@@ -62,7 +62,9 @@ namespace ObroTia.Model
 
         public void CopyFrom(CiclosCadenciaModel obj)
         {
-            this.tempo_ligado = obj._tempo_ligado;
+            // o tempo ligado entra direto, para o ciclo não passar por vazio e ser recontado antes de receber o desligado
+            this._tempo_ligado = obj._tempo_ligado;
+            RaisePropertyChanged("tempo_ligado");
             this.tempo_desligado = obj._tempo_desligado;
         }
         public void Reset()

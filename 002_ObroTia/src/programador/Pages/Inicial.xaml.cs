@@ -64,12 +64,12 @@ namespace ObroTia.Pages
                 {
                     ConfigurationManager.telaLoading(true);
 
-                    Task.Run(() => ConfigurationManager.programacaoLerProgramacoes()).ContinueWith(antecedent => callback_LerProgramacao(antecedent.Result), TaskScheduler.FromCurrentSynchronizationContext());
+                    Task.Run(() => ConfigurationManager.programacaoLerProgramacoes()).ContinueWith(antecedent => callback_LerProgramacao(antecedent.IsFaulted ? ResultadoReq.Error : antecedent.Result), TaskScheduler.FromCurrentSynchronizationContext());
                 }
                 else
                 { 
                     ConfigurationManager.telaLoading(true);
-                    Task.Run(() => ConfigurationManager.programacaoGetModelo()).ContinueWith(antecedent => callback_getModeloCentral(antecedent.Result), TaskScheduler.FromCurrentSynchronizationContext());
+                    Task.Run(() => ConfigurationManager.programacaoGetModelo()).ContinueWith(antecedent => callback_getModeloCentral(antecedent.IsFaulted ? "" : antecedent.Result), TaskScheduler.FromCurrentSynchronizationContext());
                 } 
             }
         }

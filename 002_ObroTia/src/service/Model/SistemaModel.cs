@@ -766,8 +766,8 @@ namespace ObroTia.Model
             this.destino_alarme2 = destino_alarme2;
             this.minutoUtilSabadoFormatado = Utils.MinutosDiaParaHoraFormatada(minuto_util_sabado);
             this.minuto_util_sabado = minuto_util_sabado;
-            posicaoFisicaAlarme1 = -1;
-            posicaoFisicaAlarme2 = -1;
+            _posicaoFisicaAlarme1 = -1;
+            _posicaoFisicaAlarme2 = -1;
         }
 
         public bool AlterouRamalEmergencia(SistemaModel obj) {

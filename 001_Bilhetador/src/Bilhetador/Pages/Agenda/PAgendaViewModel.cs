@@ -58,7 +58,6 @@ namespace ObroTia.ViewModel
             {
                 return;
             }
-
             this.numero_pagina = this.numero_pagina + 1;
             this.UpdateTabela(this.filtro);
         }

@@ -66,7 +66,7 @@ namespace ObroTia.Pages.Arquivo
         if (RamalModel.ProgramacaoRotasEspeciaisAlterada(ramaisOriginal[i], ramaisAtuais[i]))
           progRotasEspeciais = true;
 
-        if (progAgenda || progDespertador || progRamal || progPlanoNumeracao || progRamalEconomico || progRotasEspeciais)
+        if (progAgenda && progDespertador && progRamal && progPlanoNumeracao && progRamalEconomico && progRotasEspeciais)
           break;
       }
 

@@ -162,6 +162,7 @@ namespace ObroTia.ViewModel
                     {
                         try
                         {
+                            serialPort1.DataReceived -= serialPort1_DataReceived;
                             serialPort1.DataReceived += new SerialDataReceivedEventHandler(serialPort1_DataReceived);
                             serialPort1.BaudRate = 9600;
                             serialPort1.Parity = Parity.None;

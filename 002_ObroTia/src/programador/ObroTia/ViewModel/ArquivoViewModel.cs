@@ -178,7 +178,7 @@ namespace ObroTia.ViewModel
             Task.Run<ResultadoReq>(() =>
             {
                 return ConfigurationManager.programacaoLerProgramacoes();
-            }).ContinueWith((antecedent) => callback_LerProgramacao(antecedent.Result));
+            }).ContinueWith((antecedent) => callback_LerProgramacao(antecedent.IsFaulted ? ResultadoReq.Error : antecedent.Result));
         }
         private void callback_LerProgramacao(ResultadoReq resultado)
         {
@@ -203,9 +203,9 @@ namespace ObroTia.ViewModel
                     ImageUrl = null,
                     Message = "Programações lidas da central."
                 });
-            }));
 
-            ViewModelLocator.Update();
+                ViewModelLocator.Update();
+            }));
         }
 
         public RelayCommand AbrirArquivo { get; private set; }

@@ -114,6 +114,7 @@ namespace ObroTia.ViewModel
             catch (Exception ex)
             {
                 Logger.Log(ex.ToString());
+                return false;
             }
 
             return true;

@@ -61,9 +61,9 @@ namespace ObroTia.Model
             this.display = this.nome;
             this.nomeString = nomeString == null ? "" : nomeString;
 
-            this.horaFormatadaUltimoDisparo = hora_ultimo_disparo.ToString("00") + ":" + minuto_ultimo_disparo.ToString("00");
             this.hora_ultimo_disparo = hora_ultimo_disparo;
             this.minuto_ultimo_disparo = minuto_ultimo_disparo;
+            this.horaFormatadaUltimoDisparo = hora_ultimo_disparo.ToString("00") + ":" + minuto_ultimo_disparo.ToString("00");
 
         }   
 
@@ -996,7 +996,7 @@ namespace ObroTia.Model
                                 return "Número inválido!";
                             break;
                         case "senha":
-                            if (senha.Length > 0 && senha.Length < ConfigurationManager.sistema.tamanho_senha_ramais)
+                            if (!string.IsNullOrEmpty(senha) && senha.Length < ConfigurationManager.sistema.tamanho_senha_ramais)
                                 return "Deve ter " + ConfigurationManager.sistema.tamanho_senha_ramais.ToString() + " caracteres!";
                             break;
                         case "destino_hotline":
