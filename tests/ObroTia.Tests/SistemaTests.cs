@@ -70,6 +70,25 @@ namespace ObroTia.Tests
             Assert.Equal(0, Sistema.turno);
         }
 
+        // O relógio da tela conta cada segundo a partir da hora lida, sem pular para o segundo do computador.
+        [Fact]
+        public void RelogioDoCalendarioContaAPartirDaHoraDaProgramacao()
+        {
+            Programacao.Nova();
+            CalendarioModel calendario = ConfigurationManager.informacoes.calendario;
+            calendario.horaInt = 10; calendario.minuto = 20;
+            calendario.segundo = (DateTime.Now.Second + 30) % 58;
+            string esperado = "10:20:" + (calendario.segundo + 1).ToString("00");
+            calendario.horaFormatada = null;
+
+            ConfigurationManager.inicializaTimerCalendario();
+            for (int espera = 0; espera < 60 && calendario.horaFormatada == null; espera++)
+                System.Threading.Thread.Sleep(50);
+            ConfigurationManager._timer.Stop();
+
+            Assert.Equal(esperado, calendario.horaFormatada);
+        }
+
         [Fact]
         public void CalendarioRecusaFeriadoInvalidoOuRepetidoEHorarioNoturnoRepetido()
         {

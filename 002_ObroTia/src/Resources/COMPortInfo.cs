@@ -17,7 +17,9 @@ namespace ObroTia.Resources
             List<COMPortInfo> portas = new List<COMPortInfo>();
             using (ManagementObjectSearcher busca = new ManagementObjectSearcher("SELECT Caption FROM Win32_PnPEntity WHERE Caption LIKE '%(COM%'"))
             {
-                foreach (ManagementBaseObject dispositivo in busca.Get())
+                using (ManagementObjectCollection resultados = busca.Get())
+                foreach (ManagementBaseObject dispositivo in resultados)
+                using (dispositivo)
                 {
                     string descricao = dispositivo["Caption"].ToString();
                     Match porta = Regex.Match(descricao, @"\((COM\d+)\)");

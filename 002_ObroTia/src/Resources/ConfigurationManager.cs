@@ -161,12 +161,14 @@ namespace ObroTia.Resources
                 _stream = _assembly.GetManifestResourceStream("ObroTia.Resources.programacao_padrao_modulare.json");
                 _sr = new System.IO.StreamReader(_stream);
                 _conteudoArquivoJsonModulare = _sr.ReadToEnd();
+                _sr.Dispose();
             }
             if (_conteudoArquivoJsonConecta == null)
             {
                 _stream = _assembly.GetManifestResourceStream("ObroTia.Resources.programacao_padrao_conecta.json");
                 _sr = new System.IO.StreamReader(_stream);
                 _conteudoArquivoJsonConecta = _sr.ReadToEnd();
+                _sr.Dispose();
             }
         }
         public static void LeArquivoPadrao(string arquivo)
@@ -178,6 +180,7 @@ namespace ObroTia.Resources
                 _stream = _assembly.GetManifestResourceStream(arquivo);
                 _sr = new System.IO.StreamReader(_stream);
                 _conteudoArquivoJson = _sr.ReadToEnd();
+                _sr.Dispose();
 
                 ConstroiObjetos();
                 construtorValoresPadrao();
@@ -456,7 +459,7 @@ namespace ObroTia.Resources
             }
             else
             {
-                informacoes.calendario.segundo = DateTime.Now.Second;
+                informacoes.calendario.segundo++;
             }
             informacoes.calendario.horaFormatada = informacoes.calendario.horaInt.ToString("00") + ":" + informacoes.calendario.minuto.ToString("00") + ":" + informacoes.calendario.segundo.ToString("00");
         }
@@ -2820,8 +2823,7 @@ namespace ObroTia.Resources
                 });
                 return ResultadoReq.Error;
             }
-            LeArquivoJSON(programacao);
-            return ResultadoReq.OK;
+            return LeArquivoJSON(programacao);
         }
 
         //Agenda de Números Restritos

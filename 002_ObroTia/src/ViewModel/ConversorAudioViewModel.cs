@@ -143,7 +143,7 @@ namespace ObroTia.ViewModel
 
                 mensagemDisaArquivo = tipoMensagem;
             }
-
+            t.Dispose();
         }
 
         #endregion
@@ -156,6 +156,7 @@ namespace ObroTia.ViewModel
 
         public void AbrirArquivoConversaoExec()
         {
+            openFileDialog1?.Dispose();
             openFileDialog1 = new System.Windows.Forms.OpenFileDialog();
 
             openFileDialog1.Title = "Abrir arquivo para conversão";

@@ -40,6 +40,7 @@ namespace ObroTia.ViewModel
                     foreach (IdentidadeModel ident in grupo.ramais)
                     {
                         if(!ConfigurationManager.identidadeNaLista(ident, new List<IdentidadeModel>(userOpcoes))
+                            && !ConfigurationManager.identidadeNaLista(ident, ramaisAdd)
                             && ident.tipo != "invalido")
                         {
                             ramaisAdd.Add(ConfigurationManager.getIdentidadeObjeto(ident));                            

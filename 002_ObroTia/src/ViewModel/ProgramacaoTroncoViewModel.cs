@@ -700,6 +700,8 @@ namespace ObroTia.ViewModel
             get { return _troncoEscolhido; }
             set
             {
+                if (_troncoEscolhido != null)
+                    _troncoEscolhido.PropertyChanged -= Tronco_PropertyChanged;
                 _troncoEscolhido = value;
                 _troncoEscolhido.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(Tronco_PropertyChanged);
                 

@@ -325,6 +325,7 @@ namespace ObroTia.ViewModel
             if (Prefixos.Count() == 30)
             {
                 ModernDialog.ShowMessage("A quantidade máxima de prefixos é " + 30 + "!", "Alerta", MessageBoxButton.OK);
+                return;
             }
 
             dlgEditar = new ModernWindow

@@ -47,7 +47,7 @@ namespace ObroTia.Model
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (tipo + "/" + indice).GetHashCode();
         }
     }
 }

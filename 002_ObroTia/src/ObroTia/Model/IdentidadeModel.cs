@@ -59,7 +59,7 @@ namespace ObroTia.Model
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (tipo + "/" + indice).GetHashCode();
         }
     }
     public class VariableModel : PropertyChangedBase, IdentidadeModel, ICloneable

@@ -279,7 +279,7 @@ namespace ObroTia.ViewModel
             }
 
             // insere os invalidos na ordem correta
-            foreach (var identidade in invalidosParaInsertion) { userOpcoes.Insert(
+            foreach (var identidade in invalidosParaInsertion) if (!ConfigurationManager.identidadeNaLista(identidade, userOpcoes)) { userOpcoes.Insert(
                 Utils.getIndexToInsertRamais(userOpcoes, identidade.indice), 
                 identidade);
             }
@@ -347,8 +347,8 @@ namespace ObroTia.ViewModel
         #region --- --- --- --- --- Atualizador
         public void Update()
         {
-            RaisePropertyChanged(string.Empty);
             Construtor();
+            RaisePropertyChanged(string.Empty);
         }
 
         private string _dummy;

@@ -366,7 +366,7 @@ namespace ObroTia.ViewModel
             hotlineOpcoes.Add(ConfigurationManager.invalidoIdentidade);
             hotlineOpcoes.AddRange(ramais_desvios);
             hotlineOpcoes.AddRange(ConfigurationManager.rotas);
-            if (!ConfigurationManager.identidadeNaLista(RamalEscolhido.destino_hotline, new List<IdentidadeModel>(ramais_desvios))
+            if (!ConfigurationManager.identidadeNaLista(RamalEscolhido.destino_hotline, hotlineOpcoes)
                 && RamalEscolhido.destino_hotline.tipo != "invalido")
             {
                 hotlineOpcoes.Insert(Utils.getIndexToInsertRamais(hotlineOpcoes, RamalEscolhido.destino_hotline.indice), RamalEscolhido.destino_hotline);
@@ -380,12 +380,12 @@ namespace ObroTia.ViewModel
             desvioOcupadoOpcoes = new List<IdentidadeModel>();
             desvioOcupadoOpcoes.AddRange(desvioNaoAtendeOpcoes);
 
-            if (!ConfigurationManager.identidadeNaLista(RamalEscolhido.destino_desvio_nao_atende, new List<IdentidadeModel>(ramais_desvios))
+            if (!ConfigurationManager.identidadeNaLista(RamalEscolhido.destino_desvio_nao_atende, desvioNaoAtendeOpcoes)
                 && RamalEscolhido.destino_desvio_nao_atende.tipo != "invalido")
             {
                 desvioNaoAtendeOpcoes.Insert(Utils.getIndexToInsertRamais(desvioNaoAtendeOpcoes, RamalEscolhido.destino_desvio_nao_atende.indice), RamalEscolhido.destino_desvio_nao_atende);
             }
-            if (!ConfigurationManager.identidadeNaLista(RamalEscolhido.destino_desvio_ocupado, new List<IdentidadeModel>(ramais_desvios))
+            if (!ConfigurationManager.identidadeNaLista(RamalEscolhido.destino_desvio_ocupado, desvioOcupadoOpcoes)
                 && RamalEscolhido.destino_desvio_ocupado.tipo != "invalido")
             {
                 desvioOcupadoOpcoes.Insert(Utils.getIndexToInsertRamais(desvioOcupadoOpcoes, RamalEscolhido.destino_desvio_ocupado.indice), RamalEscolhido.destino_desvio_ocupado);
@@ -396,7 +396,7 @@ namespace ObroTia.ViewModel
             sigameOpcoes.Add(ConfigurationManager.invalidoIdentidade);
             sigameOpcoes.AddRange(ramais_desvios);
             sigameOpcoes.AddRange(ConfigurationManager.rotas);
-            if (!ConfigurationManager.identidadeNaLista(RamalEscolhido.destino_desvio_sempre, new List<IdentidadeModel>(ramais_desvios))
+            if (!ConfigurationManager.identidadeNaLista(RamalEscolhido.destino_desvio_sempre, sigameOpcoes)
                 && RamalEscolhido.destino_desvio_sempre.tipo != "invalido")
             {
                 sigameOpcoes.Insert(Utils.getIndexToInsertRamais(sigameOpcoes, RamalEscolhido.destino_desvio_sempre.indice), RamalEscolhido.destino_desvio_sempre);

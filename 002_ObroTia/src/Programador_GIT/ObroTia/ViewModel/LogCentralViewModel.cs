@@ -142,6 +142,7 @@ namespace ObroTia.ViewModel
                 if (!serialPort1.IsOpen)
                 {
                     //tentamos encontrar a COM entre todas as portas COM da máquina
+                    porta = "";
                     foreach (COMPortInfo item in COMPortInfo.GetCOMPortsInfo())
                     {
                         if (item.Description.Contains("Conecta+/Modulare+") && item.Description.Contains("Log"))
@@ -206,13 +207,16 @@ namespace ObroTia.ViewModel
                     }
                     catch (Exception ex)
                     {
-
+                        lblBotaoStart = "Iniciar";
+                        tooltipBotaoStart = "Começar a capturar logs da central";
+                        ModernDialog.ShowMessage(ex.Message, "Erro", MessageBoxButton.OK);
                     }
                 }
                 habilitaBotaoStart = true;
             }
             catch (Exception ex)
             {
+                habilitaBotaoStart = true;
                 Utils.growlNotifications.AddNotification(new GrowlNotifications.Notification
                 {
                     Title = "Info",

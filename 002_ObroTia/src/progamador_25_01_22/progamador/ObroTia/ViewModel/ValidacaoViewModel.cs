@@ -226,6 +226,7 @@ namespace ObroTia.ViewModel
                 catch (Exception ex)
                 {
                     Logger.Log(ex.ToString());
+                    ListaErros.Add(new ValidacaoModel("Validação", new List<string> { ex.Message }));
                 }
                 
 

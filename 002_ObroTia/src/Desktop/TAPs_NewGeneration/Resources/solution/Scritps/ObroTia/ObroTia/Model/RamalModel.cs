@@ -991,7 +991,7 @@ namespace ObroTia.Model
                     switch (columnName)
                     {
                         case "nome":
-                            System.Text.RegularExpressions.Regex rg = new System.Text.RegularExpressions.Regex("^[2-3]{1}[0-9]+");
+                            System.Text.RegularExpressions.Regex rg = new System.Text.RegularExpressions.Regex("^[2-3]{1}[0-9]+$");
                             if (!rg.IsMatch(nome))
                                 return "Número inválido!";
                             break;
