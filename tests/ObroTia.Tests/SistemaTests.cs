@@ -216,6 +216,7 @@ namespace ObroTia.Tests
 
             ConfigurationManager.porteiroCarregaPadrao(true);
             Assert.Equal(30, ConfigurationManager.porteiros[0].tempo_atendimento);
+            Assert.Equal("ramal", ConfigurationManager.fxs[5].objeto.tipo);
             Assert.Equal("ramal", ConfigurationManager.fxs[11].objeto.tipo);
         }
 
