@@ -24,10 +24,8 @@ namespace ObroTia
             try
             {
                 ReportDocument rep = new ReportDocument();
-                Assembly thisExe;
-                thisExe = System.Reflection.Assembly.GetExecutingAssembly();
-                var file = "ObroTia.Templates.SimpleReport.xaml";
-                StreamReader textStreamReader = new StreamReader(thisExe.GetManifestResourceStream(file));
+                Assembly thisExe = Assembly.GetExecutingAssembly();
+                StreamReader textStreamReader = new StreamReader(thisExe.GetManifestResourceStream("ObroTia.Templates.SimpleReport.xaml"));
                 rep.XamlData = textStreamReader.ReadToEnd();
                 rep.XamlImagePath = "Templates\\";
                 textStreamReader.Close();

@@ -456,7 +456,7 @@ namespace ObroTia.ViewModel
         }
         #endregion
 
-        #region UpdaterCounter
+        #region UpdateTabela
         private void UpdateTabela()
         {
             Bilhetes = USQLite.GetBilhetesFiltered(tipoFiltro, viaFiltro, ramalFiltro, discadoFiltro, codPartFiltro.ToString(), duracaoFiltro, inicioFiltroFormatado, fimFiltroFormatado, filtroOrdenacao, quantidadeRegistros, (numero_pagina - 1) * quantidadeRegistros);

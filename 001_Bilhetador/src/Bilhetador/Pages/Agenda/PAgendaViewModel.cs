@@ -104,15 +104,13 @@ namespace ObroTia.ViewModel
         {
             if (string.IsNullOrEmpty(registroEdit.nome) || string.IsNullOrEmpty(registroEdit.numero))
             {
-                MessageBoxButton msg = MessageBoxButton.OK;
-                FirstFloor.ModernUI.Windows.Controls.ModernDialog.ShowMessage("Campos inválidos!", "Alerta", msg);
+                FirstFloor.ModernUI.Windows.Controls.ModernDialog.ShowMessage("Campos inválidos!", "Alerta", MessageBoxButton.OK);
                 return false;
             }
             AgendaModel existente = USQLite.getAgendaContato(registroEdit.numero);
             if ((novo_item && existente.nome != null) || (!novo_item && existente.nome != null && existente.indice != registroEdit.indice))
             {
-                MessageBoxButton msg = MessageBoxButton.OK;
-                FirstFloor.ModernUI.Windows.Controls.ModernDialog.ShowMessage(string.Format("Número já cadastrado!\n(Nome do registro: {0})", existente.nome), "Alerta", msg);
+                FirstFloor.ModernUI.Windows.Controls.ModernDialog.ShowMessage(string.Format("Número já cadastrado!\n(Nome do registro: {0})", existente.nome), "Alerta", MessageBoxButton.OK);
                 return false;
             }
             return true;
@@ -141,9 +139,8 @@ namespace ObroTia.ViewModel
 
         public void ExcluirEntradaExec(Object indice)
         {
-            MessageBoxButton msg = MessageBoxButton.OKCancel;
             registroEdit.indice = (int)indice;
-            if ("OK" != FirstFloor.ModernUI.Windows.Controls.ModernDialog.ShowMessage("Confirma excluir registro [b]" + USQLite.getAgendaSingle(registroEdit.indice).nome + "[/b]?", "Alerta", msg).ToString()) return;
+            if ("OK" != FirstFloor.ModernUI.Windows.Controls.ModernDialog.ShowMessage("Confirma excluir registro [b]" + USQLite.getAgendaSingle(registroEdit.indice).nome + "[/b]?", "Alerta", MessageBoxButton.OKCancel).ToString()) return;
             registroEdit.delete();
             UpdateTabela(this.filtro);
             Utils.growlNotifications.AddNotification(new Notification
@@ -158,8 +155,7 @@ namespace ObroTia.ViewModel
 
         public void EditarEntradaExec(Object indice)
         {
-            int indice_cast = (int)indice;
-            registroEdit = USQLite.getAgendaSingle(indice_cast);
+            registroEdit = USQLite.getAgendaSingle((int)indice);
             dlg = new ModernWindow
             {
                 Style = (Style)Application.Current.Resources["BlankWindow"],
