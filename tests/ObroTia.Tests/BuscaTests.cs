@@ -17,7 +17,7 @@ namespace ObroTia.Tests
         private static string ArquivoDaPagina(string pagina)
         {
             string raiz = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../.."));
-            return new[] { "002_ObroTia/src/programador", "002_ObroTia/src/ObroTia", "002_ObroTia/src", "001_Bilhetador/src/Bilhetador" }
+            return new[] { "002_ObroTia/src", "001_Bilhetador/src/Bilhetador" }
                 .Select(pasta => Path.Combine(raiz, pasta) + pagina).FirstOrDefault(File.Exists);
         }
 
