@@ -5,4 +5,3 @@ namespace ObroTia.Converters { }
 namespace ObroTia.Pages.Frames { }
 namespace ObroTia.Pages.CentralComposite { }
 namespace ObroTia.Resources.USB { }
-namespace usbShared { }

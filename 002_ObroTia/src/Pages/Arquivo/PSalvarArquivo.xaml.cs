@@ -8,7 +8,7 @@ using ObroTia.Resources;
 using ObroTia.Properties;
 using ObroTia.Pages;
 using ObroTia.Resources.USB;
-using usbShared;
+using USBShared;
 
 namespace ObroTia.Pages.Arquivo
 {
