@@ -219,11 +219,11 @@ namespace ObroTia.Resources
                 constroiAgendaGeral();
                 constroiAgendaParticular();
             }
-            catch (System.Exception even)
+            catch (System.Exception ex)
             {
-                Logger.Log(even.ToString());
+                Logger.Log(ex.ToString());
                 string resultadoValidador = ValidateJSON(conteudo);
-                mostraMensagemErro("Erro na leitura das programações!", resultadoValidador + "\r\n\r\n" + even.ToString());
+                mostraMensagemErro("Erro na leitura das programações!", resultadoValidador + "\r\n\r\n" + ex.ToString());
                 // volta ao conteúdo anterior uma vez só: se ele também falhar, não tenta de novo o que acabou de falhar
                 _conteudoArquivoJson = _conteudoArquivoJsonBackup;
                 if (_conteudoArquivoJsonBackup != null && _conteudoArquivoJsonBackup != conteudo)
@@ -388,10 +388,10 @@ namespace ObroTia.Resources
                 fidelidadeOperadoraBackup = JsonConvert.DeserializeObject<List<FidelidadeOperadoraModel>>(strFidelidadeOperadora);
 
                 feriados = new List<FeriadoModel>();
-                string strCalendario = getJSONField("feriado", "programacao");
-                feriados = JsonConvert.DeserializeObject<List<FeriadoModel>>(strCalendario);
-                feriadosOriginal = JsonConvert.DeserializeObject<List<FeriadoModel>>(strCalendario);
-                feriadosBackup = JsonConvert.DeserializeObject<List<FeriadoModel>>(strCalendario);
+                string strFeriados = getJSONField("feriado", "programacao");
+                feriados = JsonConvert.DeserializeObject<List<FeriadoModel>>(strFeriados);
+                feriadosOriginal = JsonConvert.DeserializeObject<List<FeriadoModel>>(strFeriados);
+                feriadosBackup = JsonConvert.DeserializeObject<List<FeriadoModel>>(strFeriados);
 
                 noturno_automatico = new List<NoturnoAutomaticoModel>();
                 string strNoturnoAutomatico = getJSONField("noturno_automatico", "programacao");
@@ -485,8 +485,7 @@ namespace ObroTia.Resources
 
         public static List<TroncoModel> getAllTroncos()
         {
-            List<TroncoModel> troncosList = troncos;
-            return troncosList;
+            return troncos;
         }
 
         //Pega informação do campo field dentro do object pai
@@ -530,8 +529,7 @@ namespace ObroTia.Resources
 
         public static List<GrupoRamalModel> getAllGrupoRamal()
         {
-            List<GrupoRamalModel> grupoRamalList = grupoRamal;
-            return grupoRamalList;
+            return grupoRamal;
         }
 
         //converte lista de ramais para ramaisAnalogicos
@@ -566,8 +564,7 @@ namespace ObroTia.Resources
 
         public static List<RotaModel> getAllRotas()
         {
-            List<RotaModel> rotasList = rotas;
-            return rotasList;
+            return rotas;
         }
 
         public static IdentidadeModel getIdentidadeObjeto(IdentidadeModel id)
@@ -1009,9 +1006,9 @@ namespace ObroTia.Resources
             int programacoes = 0;
             List<AgendaModel> agendaEnviar = new List<AgendaModel>();
 
-            foreach (AgendaGeralModel ramal in ConfigurationManager.agendaGeral)
+            foreach (AgendaGeralModel contato in ConfigurationManager.agendaGeral)
             {
-                agendaEnviar.Add(new AgendaModel(ramal.indiceAgendaFw, -1, ramal.rota, ramal.categoria, ramal.numero, ramal.nome));
+                agendaEnviar.Add(new AgendaModel(contato.indiceAgendaFw, -1, contato.rota, contato.categoria, contato.numero, contato.nome));
                 programacoes++;
             }
             programacao = JsonConvert.SerializeObject(agendaEnviar, Newtonsoft.Json.Formatting.Indented, new JsonSerializerSettings() { ReferenceLoopHandling = ReferenceLoopHandling.Ignore });
@@ -1067,17 +1064,17 @@ namespace ObroTia.Resources
             {
                 for (int i = 0; i < ramais.Count; i++)
                 {
-                    foreach (AgendaParticularModel ramal in ramais[i].agendaParticular)
+                    foreach (AgendaParticularModel contato in ramais[i].agendaParticular)
                     {
-                        agendaParticularEnviar.Add(new AgendaModel(ramal.indiceAgendaFw, ramais[i].indice, ramal.rota, false, ramal.numero,""));
+                        agendaParticularEnviar.Add(new AgendaModel(contato.indiceAgendaFw, ramais[i].indice, contato.rota, false, contato.numero,""));
                     }
                 }
             }
             else
             {
-                foreach (AgendaParticularModel ramal in ramais[indiceRamal].agendaParticular)
+                foreach (AgendaParticularModel contato in ramais[indiceRamal].agendaParticular)
                 {
-                    agendaParticularEnviar.Add(new AgendaModel(ramal.indiceAgendaFw, indiceRamal, ramal.rota, false, ramal.numero,""));
+                    agendaParticularEnviar.Add(new AgendaModel(contato.indiceAgendaFw, indiceRamal, contato.rota, false, contato.numero,""));
                 }
             }
             programacao = JsonConvert.SerializeObject(agendaParticularEnviar, Newtonsoft.Json.Formatting.Indented, new JsonSerializerSettings() { ReferenceLoopHandling = ReferenceLoopHandling.Ignore });
@@ -1178,8 +1175,8 @@ namespace ObroTia.Resources
                 destino.toque_diferenciado_diurno = origem.toque_diferenciado_diurno;
                 destino.toque_diferenciado_noturno = origem.toque_diferenciado_noturno;
 
-                bool origemEhAnalogico = identidadeNaLista((IdentidadeModel)destino, new List<IdentidadeModel>(ramaisAnalogicos));
-                bool destinoEhAnalogico = identidadeNaLista((IdentidadeModel)origem, new List<IdentidadeModel>(ramaisAnalogicos));
+                bool destinoEhAnalogico = identidadeNaLista((IdentidadeModel)destino, new List<IdentidadeModel>(ramaisAnalogicos));
+                bool origemEhAnalogico = identidadeNaLista((IdentidadeModel)origem, new List<IdentidadeModel>(ramaisAnalogicos));
                 if (origemEhAnalogico & destinoEhAnalogico)
                 {
                     destino.pode_intercalar_diurno = origem.pode_intercalar_diurno;
@@ -1373,12 +1370,12 @@ namespace ObroTia.Resources
         public static ResultadoReq despertadorEnviaProgramacao()
         {
             SistemaModel sistemaEnviar = sistema;
-            var tamanho_senha = new
+            var tempoDespertador = new
             {
                 indice = 0,
                 tempo_despertador = sistemaEnviar.tempo_despertador,
             };
-            string programacao = "{\"sistema\":[" + JsonConvert.SerializeObject(tamanho_senha, Newtonsoft.Json.Formatting.Indented, new JsonSerializerSettings() { ReferenceLoopHandling = ReferenceLoopHandling.Ignore }) + "],";
+            string programacao = "{\"sistema\":[" + JsonConvert.SerializeObject(tempoDespertador, Newtonsoft.Json.Formatting.Indented, new JsonSerializerSettings() { ReferenceLoopHandling = ReferenceLoopHandling.Ignore }) + "],";
             var listaDespertador = new List<object>();
             foreach (RamalModel ramal in ramais)
             {
@@ -2205,7 +2202,7 @@ namespace ObroTia.Resources
             HTTPMessage http_response = new HTTPMessage();
 
             string cmdBuffer = conexao.EnviaComando(HTTPMessage.request_format("programacao/sistema"));
-            if (cmdBuffer.Contains("200 OK") == false)
+            if (!cmdBuffer.Contains("200 OK"))
                 return ResultadoReq.Error;
             else
                 http_response.response_format(cmdBuffer);
@@ -2751,7 +2748,7 @@ namespace ObroTia.Resources
             string cmdBuffer;
             HTTPMessage http_response = new HTTPMessage();
             cmdBuffer = conexao.EnviaComando(HTTPMessage.request_format("informacoes/firmware"));
-            if (cmdBuffer.Contains("200 OK") == false)
+            if (!cmdBuffer.Contains("200 OK"))
                 return "";
             else
                 http_response.response_format(cmdBuffer);
@@ -2773,7 +2770,7 @@ namespace ObroTia.Resources
         //Programação de envio de programação / programação
         public static bool validaProgramacoesModulos()
         {
-            if (ValidacaoViewModel.validaModulos() == false)
+            if (!ValidacaoViewModel.validaModulos())
             {
                 if (ModernDialog.ShowMessage("Existem Programações com erros!" + Environment.NewLine + Environment.NewLine + "Deseja ir para a página de Validação?", "erro", MessageBoxButton.OKCancel) == MessageBoxResult.OK)
                 {
@@ -2799,14 +2796,14 @@ namespace ObroTia.Resources
             HTTPMessage http_response = new HTTPMessage();
 
             cmdBuffer = conexao.EnviaComando(HTTPMessage.request_format("informacoes"));
-            if (cmdBuffer.Contains("200 OK") == false)
+            if (!cmdBuffer.Contains("200 OK"))
                 return ResultadoReq.Error;
             else
                 http_response.response_format(cmdBuffer);
             string programacao = "{";
             programacao += !string.IsNullOrEmpty(http_response.body) ? "\"informacoes\":" + http_response.body + "," : "";
             cmdBuffer = conexao.EnviaComando(HTTPMessage.request_format("programacao"));
-            if (cmdBuffer.Contains("200 OK") == false)
+            if (!cmdBuffer.Contains("200 OK"))
                 return ResultadoReq.Error;
             else
                 http_response = new HTTPMessage();
@@ -2909,9 +2906,9 @@ namespace ObroTia.Resources
             }
             for (int i = 0; i < ramais.Count; i++)
             {
-                foreach (AgendaParticularModel ramal in ramaisOrigem[i].agendaParticular)
+                foreach (AgendaParticularModel contato in ramaisOrigem[i].agendaParticular)
                 {
-                    agendasFirmware.Add(new AgendaModel(ramal.indiceAgendaFw, i, ramal.rota, false, ramal.numero, ""));
+                    agendasFirmware.Add(new AgendaModel(contato.indiceAgendaFw, i, contato.rota, false, contato.numero, ""));
                 }
             }
         }
@@ -2936,7 +2933,7 @@ namespace ObroTia.Resources
                 return false;
             if (identidadeNaLista(ramal, new List<IdentidadeModel>(ramaisAnalogicos)))
                 return false;
-            return fxs[ramal.indice].objeto.tipo.Contains(ID_TIPO_PORTEIRO) ? true : false;
+            return fxs[ramal.indice].objeto.tipo.Contains(ID_TIPO_PORTEIRO);
         }
 
         public static bool ramalEhAlarme(IdentidadeModel ramal)
@@ -2947,7 +2944,7 @@ namespace ObroTia.Resources
                 return false;
             if (identidadeNaLista(ramal, new List<IdentidadeModel>(ramaisAnalogicos)))
                 return false;
-            return fxs[ramal.indice].objeto.tipo.Contains("alarme") ? true : false;
+            return fxs[ramal.indice].objeto.tipo.Contains("alarme");
         }
 
         //Tela de Loading que aparece acima do conteúdo principal
