@@ -60,7 +60,7 @@ namespace ObroTia
 
         private void ModernWindow_Activated(object sender, EventArgs e)
         {
-            if (((StackPanel)ObroTia.Resources.Utils.FindChild<StackPanel>(Application.Current.MainWindow, "LoadingPanel")).Visibility == Visibility.Visible)
+            if (ObroTia.Resources.Utils.FindChild<StackPanel>(Application.Current.MainWindow, "LoadingPanel").Visibility == Visibility.Visible)
             {
                 return;
             }

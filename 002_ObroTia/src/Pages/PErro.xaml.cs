@@ -19,7 +19,7 @@ namespace ObroTia.Pages
             btn_menos_info.Visibility = System.Windows.Visibility.Visible;
             panelMaisInfo.Visibility = System.Windows.Visibility.Visible;
 
-            var win = (Window)Window.GetWindow(this);
+            var win = Window.GetWindow(this);
             win.Height = 350;
         }
 
@@ -29,13 +29,13 @@ namespace ObroTia.Pages
             btn_menos_info.Visibility = System.Windows.Visibility.Collapsed;
             panelMaisInfo.Visibility = System.Windows.Visibility.Collapsed;
 
-            var win = (Window)Window.GetWindow(this);
+            var win = Window.GetWindow(this);
             win.Height = 250;
         }
 
         private void Button_Click(object sender, RoutedEventArgs e)
         {
-            var win = (Window)Window.GetWindow(this);
+            var win = Window.GetWindow(this);
             win.Close();
         }
     }

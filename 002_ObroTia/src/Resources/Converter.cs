@@ -32,7 +32,7 @@ namespace ObroTia.Resources
             }
             else
             {
-                Dictionary<string, object> antigo = new Dictionary<string, object>(ObjectExtensions.AsDictionary(ConfigurationManager.porteirosOriginal[(int)porteiro]));
+                Dictionary<string, object> antigo = new Dictionary<string, object>(ObjectExtensions.AsDictionary(ConfigurationManager.porteirosOriginal[porteiro]));
                 Dictionary<string, object> novo = new Dictionary<string, object>(ObjectExtensions.AsDictionary(ConfigurationManager.porteiros[porteiro]));
 
                 mudou = antigo[parametro].ToString() != novo[parametro].ToString();
@@ -102,8 +102,8 @@ namespace ObroTia.Resources
             else
             {
                 List<TeclaTIModel> antigoTeclas = (List<TeclaTIModel>)antigo["teclas"];
-                IdentidadeModel value2 = (IdentidadeModel)value;
-                mudou = value2.indice != antigoTeclas[Int16.Parse(parameter.ToString())].funcao.indice || !value2.tipo.Equals(antigoTeclas[Int16.Parse(parameter.ToString())].funcao.tipo, StringComparison.CurrentCultureIgnoreCase);
+                IdentidadeModel funcao = (IdentidadeModel)value;
+                mudou = funcao.indice != antigoTeclas[Int16.Parse(parameter.ToString())].funcao.indice || !funcao.tipo.Equals(antigoTeclas[Int16.Parse(parameter.ToString())].funcao.tipo, StringComparison.CurrentCultureIgnoreCase);
             }
             return mudou ? Visibility.Visible : Visibility.Hidden;
         }
