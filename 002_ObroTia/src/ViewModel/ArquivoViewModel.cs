@@ -311,7 +311,7 @@ namespace ObroTia.ViewModel
 
         public static bool ProgramacaoAlterouPergunta()
         {
-            if(ConfigurationManager.programacaoAlterou() == true)
+            if(ConfigurationManager.programacaoAlterou())
             {
                 var result = FirstFloor.ModernUI.Windows.Controls.ModernDialog.ShowMessage("Existem Programações que foram alteradas, deseja continuar?", "Alerta", MessageBoxButton.OKCancel);
                 if (result == MessageBoxResult.OK)

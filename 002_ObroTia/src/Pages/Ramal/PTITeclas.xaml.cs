@@ -20,7 +20,7 @@ namespace ObroTia.Pages.Ramal
 
         private void UserControl_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
-            if (this.IsLoaded == true) { return; }
+            if (this.IsLoaded) { return; }
 
             Dummy.Text = "atualiza";
         }

@@ -22,10 +22,10 @@ namespace ObroTia.Pages.Ramal
             {
                 return;
             }
-            string btnName = e.Fragment.ToString();
-            if (btnName != string.Empty)
+            string indiceAba = e.Fragment.ToString();
+            if (indiceAba != string.Empty)
             {
-                abasControl.SelectedIndex = Convert.ToInt16(btnName);
+                abasControl.SelectedIndex = Convert.ToInt16(indiceAba);
             }
         }
 
@@ -55,7 +55,7 @@ namespace ObroTia.Pages.Ramal
 
         private void UserControl_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
-            if(this.IsLoaded == true) { return; }
+            if(this.IsLoaded) { return; }
 
             atualizaValores.Text = "atualiza";
         }
