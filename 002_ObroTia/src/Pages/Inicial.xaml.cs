@@ -116,7 +116,7 @@ namespace ObroTia.Pages
         private void btnModulare_Click(object sender, RoutedEventArgs e)
         {
             ConfigurationManager.telaLoading(true);
-            ConfigurationManager.modelo_central = 0;
+            ConfigurationManager.modelo_central = ConfigurationManager.MODULARE;
             textoModeloCentral.Text = "MODULARE+";
             btnModulare.IsEnabled = false;
             btnConecta.IsEnabled = false;
@@ -126,7 +126,7 @@ namespace ObroTia.Pages
         private void btnConecta_Click(object sender, RoutedEventArgs e)
         {
             ConfigurationManager.telaLoading(true);
-            ConfigurationManager.modelo_central = 1;
+            ConfigurationManager.modelo_central = ConfigurationManager.CONECTA;
             textoModeloCentral.Text = "CONECTA+";
             btnModulare.IsEnabled = false;
             btnConecta.IsEnabled = false;
