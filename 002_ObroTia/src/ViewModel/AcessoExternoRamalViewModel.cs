@@ -204,8 +204,8 @@ namespace ObroTia.ViewModel
         public RelayCommand AbrirModalProgPadrao { get; private set; }
         public void AbrirModalProgPadraoExec()
         {
-            var btnRemove = MessageBoxButton.OKCancel;
-            if (ModernDialog.ShowMessage("Confirma aplicar programação padrão?", "Alerta", btnRemove) == MessageBoxResult.OK)
+            var botoes = MessageBoxButton.OKCancel;
+            if (ModernDialog.ShowMessage("Confirma aplicar programação padrão?", "Alerta", botoes) == MessageBoxResult.OK)
             {
                 ConfigurationManager.acessoExternoRamalCarregaPadrao(true);
                 Update();
@@ -277,8 +277,8 @@ namespace ObroTia.ViewModel
         public RelayCommand AbreCancelaProgramacaoModal { get; private set; }
         public void AbreCancelaProgramacaoModalExec()
         {
-            var btnRemove = MessageBoxButton.OKCancel;
-            if (ModernDialog.ShowMessage("Confirma desfazer programação alterada?", "Alerta", btnRemove) == MessageBoxResult.OK)
+            var botoes = MessageBoxButton.OKCancel;
+            if (ModernDialog.ShowMessage("Confirma desfazer programação alterada?", "Alerta", botoes) == MessageBoxResult.OK)
             {
                 ConfigurationManager.acessoExternoRamalCarregaPadrao(false);
                 Update();

@@ -189,19 +189,19 @@ namespace ObroTia.ViewModel
             }
             if (ConfigurationManager.ramalEhPorteiro(sistema.destino_alarme1))
             {
-                erros.Add("O Ramal [b][u]" + ((RamalModel)(object)sistema.destino_alarme1).nome + "[/u][/b] não pode ser configurado como destino primário por ser porteiro.");
+                erros.Add("O Ramal [b][u]" + ((RamalModel)sistema.destino_alarme1).nome + "[/u][/b] não pode ser configurado como destino primário por ser porteiro.");
             }
             if (ConfigurationManager.ramalEhPorteiro(sistema.destino_alarme2))
             {
-                erros.Add("O Ramal [b][u]" + ((RamalModel)(object)sistema.destino_alarme2).nome + "[/u][/b] não pode ser configurado como destino secundário por ser porteiro.");
+                erros.Add("O Ramal [b][u]" + ((RamalModel)sistema.destino_alarme2).nome + "[/u][/b] não pode ser configurado como destino secundário por ser porteiro.");
             }
             if (ConfigurationManager.ramalEhAlarme(sistema.destino_alarme1))
             {
-                erros.Add("O Ramal [b][u]" + ((RamalModel)(object)sistema.destino_alarme1).nome + "[/u][/b] não pode ser configurado como destino primário por ser zona de alarme.");
+                erros.Add("O Ramal [b][u]" + ((RamalModel)sistema.destino_alarme1).nome + "[/u][/b] não pode ser configurado como destino primário por ser zona de alarme.");
             }
             if (ConfigurationManager.ramalEhAlarme(sistema.destino_alarme2))
             {
-                erros.Add("O Ramal [b][u]" + ((RamalModel)(object)sistema.destino_alarme2).nome + "[/u][/b] não pode ser configurado como destino secundário por ser zona de alarme.");
+                erros.Add("O Ramal [b][u]" + ((RamalModel)sistema.destino_alarme2).nome + "[/u][/b] não pode ser configurado como destino secundário por ser zona de alarme.");
             }
             if (erros.Count > 0)
             {
@@ -264,8 +264,7 @@ namespace ObroTia.ViewModel
             ConfigurationManager.telaLoading(true);
             Task.Run(() =>
             {
-                ResultadoReq resultado = ConfigurationManager.alarmeEnviaProgramacao();
-                return resultado;
+                return ConfigurationManager.alarmeEnviaProgramacao();
             }).ContinueWith(antecedent =>
             {
                 callback_EnviaProgramacao(antecedent.Result);
@@ -470,7 +469,7 @@ namespace ObroTia.ViewModel
             }
         }
 
-        void kk()
+        void AtualizaPosicaoFisicaAlarme2Opcoes()
         {
             PosicaoFisicaAlarme2Opcoes.Clear();
             PosicaoFisicaAlarme2Opcoes.Add(new ComboDescObject(-1, "Inválido"));
@@ -487,7 +486,7 @@ namespace ObroTia.ViewModel
         }
 
 
-        void kl()
+        void AtualizaPosicaoFisicaAlarme1Opcoes()
         {
             PosicaoFisicaAlarme1Opcoes.Clear();
             PosicaoFisicaAlarme1Opcoes.Add(new ComboDescObject(-1, "Inválido"));

@@ -173,9 +173,9 @@ namespace ObroTia.ViewModel
             if (!CalendarioViewModel.validaCampos(Calendario, Feriados, NoturnoAutomatico))
             {
                 string errosConcatenados = "";
-                foreach (string erros in CalendarioViewModel.erros)
+                foreach (string erro in CalendarioViewModel.erros)
                 {
-                    errosConcatenados += "-" + erros + Environment.NewLine;
+                    errosConcatenados += "-" + erro + Environment.NewLine;
                 }
                 ModernDialog.ShowMessage(errosConcatenados, "erro", MessageBoxButton.OK);
                 return false;

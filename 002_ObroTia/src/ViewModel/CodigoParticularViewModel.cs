@@ -117,9 +117,9 @@ namespace ObroTia.ViewModel
             if (!CodigoParticularViewModel.validaCampos(MeusCodigos.ToList()))
             {
                 string errosConcatenados = "";
-                foreach (string erros in CodigoParticularViewModel.erros)
+                foreach (string erro in CodigoParticularViewModel.erros)
                 {
-                    errosConcatenados += "-" + erros + Environment.NewLine;
+                    errosConcatenados += "-" + erro + Environment.NewLine;
                 }
                 ModernDialog.ShowMessage(errosConcatenados, "erro", MessageBoxButton.OK);
                 return false;

@@ -49,7 +49,7 @@ namespace ObroTia.ViewModel
             erros = new List<string>();
             for (int i = 0; i < grupoCS.Count; i++)
             {
-                string grupo16 = "No Grupo [u][b]" + (i + 1) + "[/b][/u] existem participantes repetidos!";
+                string participantesRepetidos = "No Grupo [u][b]" + (i + 1) + "[/b][/u] existem participantes repetidos!";
 
                 if (grupoCS[i].chefe1.tipo != "invalido")
                 {
@@ -57,7 +57,7 @@ namespace ObroTia.ViewModel
                         grupoCS[i].chefe1.Equals(grupoCS[i].secretaria1) ||
                         grupoCS[i].chefe1.Equals(grupoCS[i].secretaria2))
                     {
-                        erros.Add(grupo16);
+                        erros.Add(participantesRepetidos);
                     }
                 }
 
@@ -66,7 +66,7 @@ namespace ObroTia.ViewModel
                     if (grupoCS[i].chefe2.Equals(grupoCS[i].secretaria1) ||
                         grupoCS[i].chefe2.Equals(grupoCS[i].secretaria2))
                     {
-                        erros.Add(grupo16);
+                        erros.Add(participantesRepetidos);
                     }
                 }
 
@@ -74,7 +74,7 @@ namespace ObroTia.ViewModel
                 {
                     if (grupoCS[i].secretaria1.Equals(grupoCS[i].secretaria2))
                     {
-                        erros.Add(grupo16);
+                        erros.Add(participantesRepetidos);
                     }
                 }
 

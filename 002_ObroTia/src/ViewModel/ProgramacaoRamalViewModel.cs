@@ -569,44 +569,44 @@ namespace ObroTia.ViewModel
 
                     if (ConfigurationManager.ramalEhPorteiro(ramal.destino_desvio_nao_atende))
                     {
-                        RamalModel _ramal = (RamalModel)ConfigurationManager.getIdentidadeObjeto(ramal.destino_desvio_nao_atende);
-                        erros.Add("O Ramal [u][b]" + _ramal.nome + "[/b][/u] não pode ser configurado como desvio se não atende no ramal [u][b]" + ramal.nome + "[/b][/u] por ser porteiro.");
+                        RamalModel destino = (RamalModel)ConfigurationManager.getIdentidadeObjeto(ramal.destino_desvio_nao_atende);
+                        erros.Add("O Ramal [u][b]" + destino.nome + "[/b][/u] não pode ser configurado como desvio se não atende no ramal [u][b]" + ramal.nome + "[/b][/u] por ser porteiro.");
                     }
                     if (ConfigurationManager.ramalEhPorteiro(ramal.destino_desvio_ocupado))
                     {
-                        RamalModel _ramal = (RamalModel)ConfigurationManager.getIdentidadeObjeto(ramal.destino_desvio_ocupado);
-                        erros.Add("O Ramal [u][b]" + _ramal.nome + "[/b][/u] não pode ser configurado como desvio se ocupado no ramal [u][b]" + ramal.nome + "[/b][/u] por ser porteiro.");
+                        RamalModel destino = (RamalModel)ConfigurationManager.getIdentidadeObjeto(ramal.destino_desvio_ocupado);
+                        erros.Add("O Ramal [u][b]" + destino.nome + "[/b][/u] não pode ser configurado como desvio se ocupado no ramal [u][b]" + ramal.nome + "[/b][/u] por ser porteiro.");
                     }
                     if (ConfigurationManager.ramalEhPorteiro(ramal.destino_desvio_sempre))
                     {
-                        RamalModel _ramal = (RamalModel)ConfigurationManager.getIdentidadeObjeto(ramal.destino_desvio_sempre);
-                        erros.Add("O Ramal [u][b]" + _ramal.nome + "[/b][/u] não pode ser configurado como desvio sempre no ramal [u][b]" + ramal.nome + "[/b][/u] por ser porteiro.");
+                        RamalModel destino = (RamalModel)ConfigurationManager.getIdentidadeObjeto(ramal.destino_desvio_sempre);
+                        erros.Add("O Ramal [u][b]" + destino.nome + "[/b][/u] não pode ser configurado como desvio sempre no ramal [u][b]" + ramal.nome + "[/b][/u] por ser porteiro.");
                     }
                     if (ConfigurationManager.ramalEhPorteiro(ramal.destino_hotline))
                     {
-                        RamalModel _ramal = (RamalModel)ConfigurationManager.getIdentidadeObjeto(ramal.destino_hotline);
-                        erros.Add("O Ramal [u][b]" + _ramal.nome + "[/b][/u] não pode ser configurado como hotline no ramal [u][b]" + ramal.nome + "[/b][/u] por ser porteiro.");
+                        RamalModel destino = (RamalModel)ConfigurationManager.getIdentidadeObjeto(ramal.destino_hotline);
+                        erros.Add("O Ramal [u][b]" + destino.nome + "[/b][/u] não pode ser configurado como hotline no ramal [u][b]" + ramal.nome + "[/b][/u] por ser porteiro.");
                     }
 
                     if (ConfigurationManager.ramalEhAlarme(ramal.destino_desvio_nao_atende))
                     {
-                        RamalModel _ramal = (RamalModel)ConfigurationManager.getIdentidadeObjeto(ramal.destino_desvio_nao_atende);
-                        erros.Add("O Ramal [u][b]" + _ramal.nome + "[/b][/u] não pode ser configurado como desvio se não atende no ramal [u][b]" + ramal.nome + "[/b][/u] por ser zona de alarme.");
+                        RamalModel destino = (RamalModel)ConfigurationManager.getIdentidadeObjeto(ramal.destino_desvio_nao_atende);
+                        erros.Add("O Ramal [u][b]" + destino.nome + "[/b][/u] não pode ser configurado como desvio se não atende no ramal [u][b]" + ramal.nome + "[/b][/u] por ser zona de alarme.");
                     }
                     if (ConfigurationManager.ramalEhAlarme(ramal.destino_desvio_ocupado))
                     {
-                        RamalModel _ramal = (RamalModel)ConfigurationManager.getIdentidadeObjeto(ramal.destino_desvio_ocupado);
-                        erros.Add("O Ramal [u][b]" + _ramal.nome + "[/b][/u] não pode ser configurado como desvio se ocupado no ramal [u][b]" + ramal.nome + "[/b][/u] por ser zona de alarme.");
+                        RamalModel destino = (RamalModel)ConfigurationManager.getIdentidadeObjeto(ramal.destino_desvio_ocupado);
+                        erros.Add("O Ramal [u][b]" + destino.nome + "[/b][/u] não pode ser configurado como desvio se ocupado no ramal [u][b]" + ramal.nome + "[/b][/u] por ser zona de alarme.");
                     }
                     if (ConfigurationManager.ramalEhAlarme(ramal.destino_desvio_sempre))
                     {
-                        RamalModel _ramal = (RamalModel)ConfigurationManager.getIdentidadeObjeto(ramal.destino_desvio_sempre);
-                        erros.Add("O Ramal [u][b]" + _ramal.nome + "[/b][/u] não pode ser configurado como desvio sempre no ramal [u][b]" + ramal.nome + "[/b][/u] por ser zona de alarme.");
+                        RamalModel destino = (RamalModel)ConfigurationManager.getIdentidadeObjeto(ramal.destino_desvio_sempre);
+                        erros.Add("O Ramal [u][b]" + destino.nome + "[/b][/u] não pode ser configurado como desvio sempre no ramal [u][b]" + ramal.nome + "[/b][/u] por ser zona de alarme.");
                     }
                     if (ConfigurationManager.ramalEhAlarme(ramal.destino_hotline))
                     {
-                        RamalModel _ramal = (RamalModel)ConfigurationManager.getIdentidadeObjeto(ramal.destino_hotline);
-                        erros.Add("O Ramal [u][b]" + _ramal.nome + "[/b][/u] não pode ser configurado como hotline no ramal [u][b]" + ramal.nome + "[/b][/u] por ser zona de alarme.");
+                        RamalModel destino = (RamalModel)ConfigurationManager.getIdentidadeObjeto(ramal.destino_hotline);
+                        erros.Add("O Ramal [u][b]" + destino.nome + "[/b][/u] não pode ser configurado como hotline no ramal [u][b]" + ramal.nome + "[/b][/u] por ser zona de alarme.");
                     }
                 }
             }
@@ -774,8 +774,8 @@ namespace ObroTia.ViewModel
                 RamalSendoEditado.original = new Dictionary<string, Object>(((RamalModel)ConfigurationManager.ramaisOriginal[(int)this._IndiceRamalEscolhido].Clone()).AsDictionary(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly));
                 RamalSendoEditado.editado = new Dictionary<string, Object>(ConfigurationManager.ramais[(int)this._IndiceRamalEscolhido].AsDictionary(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly));
                 this.RaisePropertyChanged("IndiceRamalEscolhido");
-                List<RamalModel> Ramal = new List<RamalModel>(ConfigurationManager.ramais);
-                RamalEscolhido = Ramal[(int)this._IndiceRamalEscolhido]; 
+                List<RamalModel> ramais = new List<RamalModel>(ConfigurationManager.ramais);
+                RamalEscolhido = ramais[(int)this._IndiceRamalEscolhido]; 
 
                 ehRamalAnalogico = ConfigurationManager.ramaisAnalogicos.Contains(RamalEscolhido);
                 EhRamalAcoplamentoDireto = (RamalEscolhido.posicao == 0 || RamalEscolhido.posicao == 1) && ehRamalAnalogico;
