@@ -83,13 +83,13 @@ namespace ObroTia.ViewModel
 			PosicaoFisicaPorteiro1OpcoesInterface.Add(new ComboDescObject(fxsModel.indice, "CN34"));
 
 			TiposPorteiro1Opcoes = new ObservableCollection<ComboDescObject>();
-			TiposPorteiro1Opcoes.Add(new ComboDescObject(0, "Desabilitado"));
-			TiposPorteiro1Opcoes.Add(new ComboDescObject(1, "Corporativo"));
-			TiposPorteiro1Opcoes.Add(new ComboDescObject(2, "Interface"));
+			TiposPorteiro1Opcoes.Add(new ComboDescObject((int)TipoPorteiro.DESABILITADO, "Desabilitado"));
+			TiposPorteiro1Opcoes.Add(new ComboDescObject((int)TipoPorteiro.CORPORATIVO, "Corporativo"));
+			TiposPorteiro1Opcoes.Add(new ComboDescObject((int)TipoPorteiro.INTERFACE, "Interface"));
 
 			TiposPorteiro2Opcoes = new List<ComboDescObject>();
-			TiposPorteiro2Opcoes.Add(new ComboDescObject(0, "Desabilitado"));
-			TiposPorteiro2Opcoes.Add(new ComboDescObject(1, "Corporativo"));
+			TiposPorteiro2Opcoes.Add(new ComboDescObject((int)TipoPorteiro.DESABILITADO, "Desabilitado"));
+			TiposPorteiro2Opcoes.Add(new ComboDescObject((int)TipoPorteiro.CORPORATIVO, "Corporativo"));
 
 			AtendedoresAtivosOpcoes = new List<ComboDescObject>();
 			AtendedoresAtivosOpcoes.Add(new ComboDescObject(0, "Desabilitado"));
@@ -153,7 +153,7 @@ namespace ObroTia.ViewModel
 		{
 			erros = new List<string>();
 
-			if (porteiros[0].tipo_porteiro != 0 && porteiros[1].tipo_porteiro != 0
+			if (porteiros[0].tipo_porteiro != (int)TipoPorteiro.DESABILITADO && porteiros[1].tipo_porteiro != (int)TipoPorteiro.DESABILITADO
 				&& porteiros[0].posicaoFisica == porteiros[1].posicaoFisica
 				&& porteiros[0].posicaoFisica != -1)
 			{
