@@ -146,41 +146,41 @@ namespace ObroTia.ViewModel
 
                 if (ConfigurationManager.ramalEhPorteiro(troncos[indice_tronco].atendedor_diurno))
                 {
-                    RamalModel ajudado = (RamalModel)ConfigurationManager.getIdentidadeObjeto(troncos[indice_tronco].atendedor_diurno);
-                    erros.Add("O Ramal [u][b]" + ajudado.nome + "[/b][/u] não pode ser configurado como atendedor diurno na [u][b]" + troncos[indice_tronco].display + "[/b][/u] por ser porteiro.");
+                    RamalModel atendedor = (RamalModel)ConfigurationManager.getIdentidadeObjeto(troncos[indice_tronco].atendedor_diurno);
+                    erros.Add("O Ramal [u][b]" + atendedor.nome + "[/b][/u] não pode ser configurado como atendedor diurno na [u][b]" + troncos[indice_tronco].display + "[/b][/u] por ser porteiro.");
                 }
                 if (ConfigurationManager.ramalEhPorteiro(troncos[indice_tronco].atendedor_noturno))
                 {
-                    RamalModel ajudado = (RamalModel)ConfigurationManager.getIdentidadeObjeto(troncos[indice_tronco].atendedor_noturno);
-                    erros.Add("O Ramal [u][b]" + ajudado.nome + "[/b][/u] não pode ser configurado como atendedor noturno na [u][b]" + troncos[indice_tronco].display + "[/b][/u] por ser porteiro.");
+                    RamalModel atendedor = (RamalModel)ConfigurationManager.getIdentidadeObjeto(troncos[indice_tronco].atendedor_noturno);
+                    erros.Add("O Ramal [u][b]" + atendedor.nome + "[/b][/u] não pode ser configurado como atendedor noturno na [u][b]" + troncos[indice_tronco].display + "[/b][/u] por ser porteiro.");
                 }
                 if (ConfigurationManager.ramalEhPorteiro(troncos[indice_tronco].atendedor_transbordo))
                 {
-                    RamalModel ajudado = (RamalModel)ConfigurationManager.getIdentidadeObjeto(troncos[indice_tronco].atendedor_transbordo);
-                    erros.Add("O Ramal [u][b]" + ajudado.nome + "[/b][/u] não pode ser configurado como atendedor de transbordo na [u][b]" + troncos[indice_tronco].display + "[/b][/u] por ser porteiro.");
+                    RamalModel atendedor = (RamalModel)ConfigurationManager.getIdentidadeObjeto(troncos[indice_tronco].atendedor_transbordo);
+                    erros.Add("O Ramal [u][b]" + atendedor.nome + "[/b][/u] não pode ser configurado como atendedor de transbordo na [u][b]" + troncos[indice_tronco].display + "[/b][/u] por ser porteiro.");
                 }
 
                 if (ConfigurationManager.ramalEhAlarme(troncos[indice_tronco].atendedor_diurno))
                 {
-                    RamalModel ajudado = (RamalModel)ConfigurationManager.getIdentidadeObjeto(troncos[indice_tronco].atendedor_diurno);
-                    erros.Add("O Ramal [u][b]" + ajudado.nome + "[/b][/u] não pode ser configurado como atendedor diurno na [u][b]" + troncos[indice_tronco].display + "[/b][/u] por ser zona de alarme.");
+                    RamalModel atendedor = (RamalModel)ConfigurationManager.getIdentidadeObjeto(troncos[indice_tronco].atendedor_diurno);
+                    erros.Add("O Ramal [u][b]" + atendedor.nome + "[/b][/u] não pode ser configurado como atendedor diurno na [u][b]" + troncos[indice_tronco].display + "[/b][/u] por ser zona de alarme.");
                 }
                 if (ConfigurationManager.ramalEhAlarme(troncos[indice_tronco].atendedor_noturno))
                 {
-                    RamalModel ajudado = (RamalModel)ConfigurationManager.getIdentidadeObjeto(troncos[indice_tronco].atendedor_noturno);
-                    erros.Add("O Ramal [u][b]" + ajudado.nome + "[/b][/u] não pode ser configurado como atendedor noturno na [u][b]" + troncos[indice_tronco].display + "[/b][/u] por ser zona de alarme.");
+                    RamalModel atendedor = (RamalModel)ConfigurationManager.getIdentidadeObjeto(troncos[indice_tronco].atendedor_noturno);
+                    erros.Add("O Ramal [u][b]" + atendedor.nome + "[/b][/u] não pode ser configurado como atendedor noturno na [u][b]" + troncos[indice_tronco].display + "[/b][/u] por ser zona de alarme.");
                 }
                 if (ConfigurationManager.ramalEhAlarme(troncos[indice_tronco].atendedor_transbordo))
                 {
-                    RamalModel ajudado = (RamalModel)ConfigurationManager.getIdentidadeObjeto(troncos[indice_tronco].atendedor_transbordo);
-                    erros.Add("O Ramal [u][b]" + ajudado.nome + "[/b][/u] não pode ser configurado como atendedor de transbordo na [u][b]" + troncos[indice_tronco].display + "[/b][/u] por ser zona de alarme.");
+                    RamalModel atendedor = (RamalModel)ConfigurationManager.getIdentidadeObjeto(troncos[indice_tronco].atendedor_transbordo);
+                    erros.Add("O Ramal [u][b]" + atendedor.nome + "[/b][/u] não pode ser configurado como atendedor de transbordo na [u][b]" + troncos[indice_tronco].display + "[/b][/u] por ser zona de alarme.");
                 }
             }
             else
             {
-                foreach (TroncoModel ramal in troncos)
+                foreach (TroncoModel tronco in troncos)
                 {
-                    List<RamalModel> ramais = ramalAtendedorComNaoPerturbe(ramal);
+                    List<RamalModel> ramais = ramalAtendedorComNaoPerturbe(tronco);
 
                     if (ramais.Count > 0)
                     {
@@ -188,41 +188,41 @@ namespace ObroTia.ViewModel
                         foreach (RamalModel r in ramais)
                         {
                             erros.Add("O Ramal [u][b]" + r.nome + "[/b][/u] não pode ser programado como atendedor " +
-                                    System.Environment.NewLine + "da [u][b]Linha " + (ramal.indice + 1).ToString() + "[/b][/u] por ter não perturbe programado.");
+                                    System.Environment.NewLine + "da [u][b]Linha " + (tronco.indice + 1).ToString() + "[/b][/u] por ter não perturbe programado.");
                         }
 
                     }
 
-                    if (ConfigurationManager.ramalEhPorteiro(ramal.atendedor_diurno) )
+                    if (ConfigurationManager.ramalEhPorteiro(tronco.atendedor_diurno) )
                     {
-                        RamalModel ajudado = (RamalModel)ConfigurationManager.getIdentidadeObjeto(ramal.atendedor_diurno);
-                        erros.Add("O Ramal [u][b]" + ajudado.nome + "[/b][/u] não pode ser configurado como atendedor diurno na [u][b]" + ramal.display + "[/b][/u] por ser porteiro.");
+                        RamalModel atendedor = (RamalModel)ConfigurationManager.getIdentidadeObjeto(tronco.atendedor_diurno);
+                        erros.Add("O Ramal [u][b]" + atendedor.nome + "[/b][/u] não pode ser configurado como atendedor diurno na [u][b]" + tronco.display + "[/b][/u] por ser porteiro.");
                     }
-                    if (ConfigurationManager.ramalEhPorteiro(ramal.atendedor_noturno))
+                    if (ConfigurationManager.ramalEhPorteiro(tronco.atendedor_noturno))
                     {
-                        RamalModel ajudado = (RamalModel)ConfigurationManager.getIdentidadeObjeto(ramal.atendedor_noturno);
-                        erros.Add("O Ramal [u][b]" + ajudado.nome + "[/b][/u] não pode ser configurado como atendedor noturno na [u][b]" + ramal.display + "[/b][/u] por ser porteiro.");
+                        RamalModel atendedor = (RamalModel)ConfigurationManager.getIdentidadeObjeto(tronco.atendedor_noturno);
+                        erros.Add("O Ramal [u][b]" + atendedor.nome + "[/b][/u] não pode ser configurado como atendedor noturno na [u][b]" + tronco.display + "[/b][/u] por ser porteiro.");
                     }
-                    if (ConfigurationManager.ramalEhPorteiro(ramal.atendedor_transbordo))
+                    if (ConfigurationManager.ramalEhPorteiro(tronco.atendedor_transbordo))
                     {
-                        RamalModel ajudado = (RamalModel)ConfigurationManager.getIdentidadeObjeto(ramal.atendedor_transbordo);
-                        erros.Add("O Ramal [u][b]" + ajudado.nome + "[/b][/u] não pode ser configurado como atendedor de transbordo na [u][b]" + ramal.display + "[/b][/u] por ser porteiro.");
+                        RamalModel atendedor = (RamalModel)ConfigurationManager.getIdentidadeObjeto(tronco.atendedor_transbordo);
+                        erros.Add("O Ramal [u][b]" + atendedor.nome + "[/b][/u] não pode ser configurado como atendedor de transbordo na [u][b]" + tronco.display + "[/b][/u] por ser porteiro.");
                     }
 
-                    if (ConfigurationManager.ramalEhAlarme(ramal.atendedor_diurno))
+                    if (ConfigurationManager.ramalEhAlarme(tronco.atendedor_diurno))
                     {
-                        RamalModel ajudado = (RamalModel)ConfigurationManager.getIdentidadeObjeto(ramal.atendedor_diurno);
-                        erros.Add("O Ramal [u][b]" + ajudado.nome + "[/b][/u] não pode ser configurado como atendedor diurno na [u][b]" + ramal.display + "[/b][/u] por ser zona de alarme.");
+                        RamalModel atendedor = (RamalModel)ConfigurationManager.getIdentidadeObjeto(tronco.atendedor_diurno);
+                        erros.Add("O Ramal [u][b]" + atendedor.nome + "[/b][/u] não pode ser configurado como atendedor diurno na [u][b]" + tronco.display + "[/b][/u] por ser zona de alarme.");
                     }
-                    if (ConfigurationManager.ramalEhAlarme(ramal.atendedor_noturno))
+                    if (ConfigurationManager.ramalEhAlarme(tronco.atendedor_noturno))
                     {
-                        RamalModel ajudado = (RamalModel)ConfigurationManager.getIdentidadeObjeto(ramal.atendedor_noturno);
-                        erros.Add("O Ramal [u][b]" + ajudado.nome + "[/b][/u] não pode ser configurado como atendedor noturno na [u][b]" + ramal.display + "[/b][/u] por ser zona de alarme.");
+                        RamalModel atendedor = (RamalModel)ConfigurationManager.getIdentidadeObjeto(tronco.atendedor_noturno);
+                        erros.Add("O Ramal [u][b]" + atendedor.nome + "[/b][/u] não pode ser configurado como atendedor noturno na [u][b]" + tronco.display + "[/b][/u] por ser zona de alarme.");
                     }
-                    if (ConfigurationManager.ramalEhAlarme(ramal.atendedor_transbordo))
+                    if (ConfigurationManager.ramalEhAlarme(tronco.atendedor_transbordo))
                     {
-                        RamalModel ajudado = (RamalModel)ConfigurationManager.getIdentidadeObjeto(ramal.atendedor_transbordo);
-                        erros.Add("O Ramal [u][b]" + ajudado.nome + "[/b][/u] não pode ser configurado como atendedor de transbordo na [u][b]" + ramal.display + "[/b][/u] por ser zona de alarme.");
+                        RamalModel atendedor = (RamalModel)ConfigurationManager.getIdentidadeObjeto(tronco.atendedor_transbordo);
+                        erros.Add("O Ramal [u][b]" + atendedor.nome + "[/b][/u] não pode ser configurado como atendedor de transbordo na [u][b]" + tronco.display + "[/b][/u] por ser zona de alarme.");
                     }
                 }
             }
@@ -726,11 +726,11 @@ namespace ObroTia.ViewModel
         }
 
         
-        private bool _opcaoEnviaTodos;
+        private bool _opcaoEnviaTroncoEscolhido;
         public bool opcaoEnviaTroncoEscolhido
         {
-            get { return _opcaoEnviaTodos; }
-            set { _opcaoEnviaTodos = value; }
+            get { return _opcaoEnviaTroncoEscolhido; }
+            set { _opcaoEnviaTroncoEscolhido = value; }
         }
 
 
