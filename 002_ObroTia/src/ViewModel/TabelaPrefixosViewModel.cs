@@ -150,16 +150,16 @@ namespace ObroTia.ViewModel
             }
 
             int totalAuxiliares = Prefixos.Where(x => x.tipo == "Auxiliar").Count();
-            if (tipoprefixoNovo.Equals("Auxiliar") && totalAuxiliares == 18)
+            if (tipoprefixoNovo.Equals("Auxiliar") && totalAuxiliares == ConfigurationManager.MAX_PREFIXOS_AUXILIARES_COUNT)
             {
-                ModernDialog.ShowMessage("A quantidade máxima de prefixos Auxiliares é " + 18 + "!", "Alerta", MessageBoxButton.OK);
+                ModernDialog.ShowMessage("A quantidade máxima de prefixos Auxiliares é " + ConfigurationManager.MAX_PREFIXOS_AUXILIARES_COUNT + "!", "Alerta", MessageBoxButton.OK);
                 return;
             }
 
-            if (Prefixos.Count() == 30)
+            if (Prefixos.Count() == ConfigurationManager.MAX_PREFIXOS_COUNT)
             {
 
-                ModernDialog.ShowMessage("A quantidade máxima de Prefixos é " + 30 + "!", "Alerta", MessageBoxButton.OK);
+                ModernDialog.ShowMessage("A quantidade máxima de Prefixos é " + ConfigurationManager.MAX_PREFIXOS_COUNT + "!", "Alerta", MessageBoxButton.OK);
                 return;
             }
 
@@ -306,9 +306,9 @@ namespace ObroTia.ViewModel
             }
             if (tipoPrefixoEdit.Equals("Auxiliar") && !TabelaPrefixoEditando.tipo.Equals("Auxiliar"))
             {
-                if (Prefixos.Where(x => x.tipo == "Auxiliar").Count() == 18)
+                if (Prefixos.Where(x => x.tipo == "Auxiliar").Count() == ConfigurationManager.MAX_PREFIXOS_AUXILIARES_COUNT)
                 {
-                    ModernDialog.ShowMessage("A quantidade máxima de prefixos auxiliares é " + 18 + "!", "Alerta", MessageBoxButton.OK);
+                    ModernDialog.ShowMessage("A quantidade máxima de prefixos auxiliares é " + ConfigurationManager.MAX_PREFIXOS_AUXILIARES_COUNT + "!", "Alerta", MessageBoxButton.OK);
                     return;
                 }
             }
@@ -322,9 +322,9 @@ namespace ObroTia.ViewModel
         public void AbrirNovoPrefixoModalExec()
         {
             prefixoNovo = "";
-            if (Prefixos.Count() == 30)
+            if (Prefixos.Count() == ConfigurationManager.MAX_PREFIXOS_COUNT)
             {
-                ModernDialog.ShowMessage("A quantidade máxima de prefixos é " + 30 + "!", "Alerta", MessageBoxButton.OK);
+                ModernDialog.ShowMessage("A quantidade máxima de prefixos é " + ConfigurationManager.MAX_PREFIXOS_COUNT + "!", "Alerta", MessageBoxButton.OK);
                 return;
             }
 
@@ -770,7 +770,7 @@ namespace ObroTia.ViewModel
 
         private void UpdateIsAdicionarPrefixoEnabled()
         {
-            IsAdicionarPrefixoEnabled = Prefixos.Count() < 30;
+            IsAdicionarPrefixoEnabled = Prefixos.Count() < ConfigurationManager.MAX_PREFIXOS_COUNT;
         }
 
         public bool IsAdicionarPrefixoEnabled
