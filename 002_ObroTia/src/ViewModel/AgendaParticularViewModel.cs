@@ -361,7 +361,7 @@ namespace ObroTia.ViewModel
 
             if (programacaoPadrao)
             {
-                string texto_growlNotification = opcaoProgPadraoRamal == true ? "Programações de agenda particular do ramal " + "[u][b]" + ConfigurationManager.ramais[RamalEscolhido].nome + "[/b][/u]" + " alteradas para padrão." : "Programação de agenda particular de [u][b]todos[/b][/u] os ramais alterados para o valor padrão";
+                string texto_growlNotification = opcaoProgPadraoRamal ? "Programações de agenda particular do ramal " + "[u][b]" + ConfigurationManager.ramais[RamalEscolhido].nome + "[/b][/u]" + " alteradas para padrão." : "Programação de agenda particular de [u][b]todos[/b][/u] os ramais alterados para o valor padrão";
 
                 Utils.growlNotifications.AddNotification(new Notification
                 {
@@ -372,7 +372,7 @@ namespace ObroTia.ViewModel
             }
             else
             {
-                string texto_growlNotification = opcaoProgPadraoRamal == true ? "Programações de agenda particular do ramal " + " [u][b]" + ConfigurationManager.ramais[RamalEscolhido].nome + "[/b][/u]" + " desfeitas." : "Programação de agenda particular de [u][b]todos[/b][/u] os ramais desfeitas";
+                string texto_growlNotification = opcaoProgPadraoRamal ? "Programações de agenda particular do ramal " + " [u][b]" + ConfigurationManager.ramais[RamalEscolhido].nome + "[/b][/u]" + " desfeitas." : "Programação de agenda particular de [u][b]todos[/b][/u] os ramais desfeitas";
 
                 Utils.growlNotifications.AddNotification(new Notification
                 {

@@ -238,7 +238,7 @@ namespace ObroTia.ViewModel
 
         private bool validaCamposLocal()
         {
-            if (validaCampos(GrupoRamal.ToList()) == false)
+            if (!validaCampos(GrupoRamal.ToList()))
             {
                 string erro_dialog = "";
                 foreach (string err in erros)
