@@ -64,7 +64,7 @@ namespace ObroTia.Resources
             catch (Exception ex)
             {
 
-                Logger.Log(ex.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
+                Logger.Log(ex.ToString());
                 throw ex;
             }
 

@@ -81,7 +81,7 @@ namespace ObroTia.ViewModel
 
         private void Construtor()
         {
-            Logger.Log(string.Format("Construindo VM"));
+            Logger.Log("Construindo VM");
 
             Sistema = ConfigurationManager.sistema;
 

@@ -220,7 +220,7 @@ namespace ObroTia.ViewModel
         private void Construtor()
 		{
 
-			Logger.Log("Construindo VM", "D:\\Usuario\\Projetos\\Empresa\\micro-pabx\\progamador\\ObroTia\\ViewModel\\DISAViewModel.cs", "Construtor", 136);
+			Logger.Log("Construindo VM");
 			Sistema = ConfigurationManager.sistema;
 		}
 

@@ -335,7 +335,7 @@ namespace ObroTia.ViewModel
 
         public void Construtor()
         {
-            Logger.Log("Construindo VM", "D:\\Usuario\\Projetos\\Empresa\\micro-pabx\\progamador\\ObroTia\\ViewModel\\DespertadorViewModel.cs", "Construtor", 182);
+            Logger.Log("Construindo VM");
 
             Ramal = new List<RamalModel>();
             Ramal.AddRange(ConfigurationManager.ramaisAnalogicos);

@@ -406,7 +406,7 @@ namespace ObroTia.ViewModel
 
         private void Construtor()
         {
-            Logger.Log("Construindo VM", "D:\\Usuario\\Projetos\\Callazo\\micro-pabx\\progamador\\ObroTia\\ViewModel\\ProgramacaoRamalViewModel.cs", "Construtor", 350);
+            Logger.Log("Construindo VM");
             Ramal = new List<RamalModel>();
             Ramal.AddRange(ConfigurationManager.ramaisAnalogicos);
             Ramal.AddRange(ConfigurationManager.ramaisDect);

@@ -217,7 +217,7 @@ namespace ObroTia.ViewModel
 
 		public void Construtor()
 		{
-			Logger.Log("Construindo VM", "D:\\Usuario\\Projetos\\Callazo\\micro-pabx\\progamador\\ObroTia\\ViewModel\\RamaisEconomicosViewModel.cs", "Construtor", 130);
+			Logger.Log("Construindo VM");
 			this.Ramal = new List<RamalModel>();
 			this.Ramal.AddRange(ConfigurationManager.ramaisAnalogicos);
 			this.Ramal.AddRange(ConfigurationManager.ramaisDect);

@@ -211,7 +211,7 @@ namespace ObroTia.ViewModel
 
 		private void Construtor()
 		{
-			Logger.Log("Construindo VM", "D:\\Usuario\\Projetos\\Callazo\\micro-pabx\\progamador\\ObroTia\\ViewModel\\RamalEmergenciaViewModel.cs", "Construtor", 175);
+			Logger.Log("Construindo VM");
 			this.Sistema = ConfigurationManager.sistema;
 			this.RamalEmergenciaOpcoes = new List<IdentidadeModel>();
 			this.RamalEmergenciaOpcoes.Add(ConfigurationManager.invalidoIdentidade);
@@ -290,23 +290,23 @@ namespace ObroTia.ViewModel
 			{
 				if (sistema.ramal_realiza_chamada_emergencia.tipo == sistema.destino_chamada_emergencia.tipo && sistema.ramal_realiza_chamada_emergencia.indice == sistema.destino_chamada_emergencia.indice)
 				{
-					RamalEmergenciaViewModel.erros.Add(string.Concat("O Ramal que realiza a chamada de emergência", Environment.NewLine, " não pode ser igual ao destino!"));
+					RamalEmergenciaViewModel.erros.Add("O Ramal que realiza a chamada de emergência" + Environment.NewLine + " não pode ser igual ao destino!");
 				}
 				if (ConfigurationManager.ramalEhPorteiro(sistema.ramal_realiza_chamada_emergencia))
 				{
-					RamalEmergenciaViewModel.erros.Add(string.Concat("O Ramal [u][b]", ((RamalModel)sistema.ramal_realiza_chamada_emergencia).nome, "[/b][/u] não pode ser ramal que realiza a chamada de emergência", Environment.NewLine, " por ser porteiro."));
+					RamalEmergenciaViewModel.erros.Add("O Ramal [u][b]" + ((RamalModel)sistema.ramal_realiza_chamada_emergencia).nome + "[/b][/u] não pode ser ramal que realiza a chamada de emergência" + Environment.NewLine + " por ser porteiro.");
 				}
 				if (ConfigurationManager.ramalEhAlarme(sistema.ramal_realiza_chamada_emergencia))
 				{
-					RamalEmergenciaViewModel.erros.Add(string.Concat("O Ramal [u][b]", ((RamalModel)sistema.ramal_realiza_chamada_emergencia).nome, "[/b][/u] não pode ser ramal que realiza a chamada de emergência", Environment.NewLine, " por ser zona de alarme."));
+					RamalEmergenciaViewModel.erros.Add("O Ramal [u][b]" + ((RamalModel)sistema.ramal_realiza_chamada_emergencia).nome + "[/b][/u] não pode ser ramal que realiza a chamada de emergência" + Environment.NewLine + " por ser zona de alarme.");
 				}
 				if (ConfigurationManager.ramalEhPorteiro(sistema.destino_chamada_emergencia))
 				{
-					RamalEmergenciaViewModel.erros.Add(string.Concat("O Ramal [u][b]", ((RamalModel)sistema.destino_chamada_emergencia).nome, "[/b][/u] não pode ser destino da chamada de emergência", Environment.NewLine, " por ser porteiro."));
+					RamalEmergenciaViewModel.erros.Add("O Ramal [u][b]" + ((RamalModel)sistema.destino_chamada_emergencia).nome + "[/b][/u] não pode ser destino da chamada de emergência" + Environment.NewLine + " por ser porteiro.");
 				}
 				if (ConfigurationManager.ramalEhAlarme(sistema.destino_chamada_emergencia))
 				{
-					RamalEmergenciaViewModel.erros.Add(string.Concat("O Ramal [u][b]", ((RamalModel)sistema.destino_chamada_emergencia).nome, "[/b][/u] não pode ser destino da chamada de emergência", Environment.NewLine, " por ser zona de alarme."));
+					RamalEmergenciaViewModel.erros.Add("O Ramal [u][b]" + ((RamalModel)sistema.destino_chamada_emergencia).nome + "[/b][/u] não pode ser destino da chamada de emergência" + Environment.NewLine + " por ser zona de alarme.");
 				}
 			}
 			if (RamalEmergenciaViewModel.erros.Count > 0)
@@ -326,7 +326,7 @@ namespace ObroTia.ViewModel
 				string msg = "";
 				foreach (string erro in RamalEmergenciaViewModel.erros)
 				{
-					msg = string.Concat(new string[] { msg, "-", erro, Environment.NewLine });
+					msg = msg + "-" + erro + Environment.NewLine;
 				}
 				var msgButton = System.Windows.MessageBoxButton.OK;
 				FirstFloor.ModernUI.Windows.Controls.ModernDialog.ShowMessage(msg, "erro", msgButton, null);
