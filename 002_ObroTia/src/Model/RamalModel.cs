@@ -51,13 +51,13 @@ namespace ObroTia.Model
             this.categoriaAcessoRotaEspecial4 = new DiurnoNoturnoModel(IsBitSet(categoria_rota_especial_diurno, 3),
                                                             IsBitSet(categoria_rota_especial_noturno, 3));
             this.hotline_com_retardo = hotline_com_retardo;
-            this.hotlineImediato = (hotline_com_retardo == true) ? 1 : 0;
-            this.permiteDesvioRamalLinha = categoria_sigame_externo == 3 || categoria_sigame_externo == 1 ? true : false;
-            this.permiteDesvioLinhaLinha = categoria_sigame_externo == 3 || categoria_sigame_externo == 2 ? true : false;
-            this.categoria_acesso_porteiro1_diurno = categoria_acesso_porteiro_diurno == 3 || categoria_acesso_porteiro_diurno == 1 ? true : false;
-            this.categoria_acesso_porteiro1_noturno = categoria_acesso_porteiro_noturno == 3 || categoria_acesso_porteiro_noturno == 1 ? true : false;
-            this.categoria_acesso_porteiro2_diurno = categoria_acesso_porteiro_diurno == 3 || categoria_acesso_porteiro_diurno == 2 ? true : false;
-            this.categoria_acesso_porteiro2_noturno = categoria_acesso_porteiro_noturno == 3 || categoria_acesso_porteiro_noturno == 2 ? true : false;
+            this.hotlineImediato = hotline_com_retardo ? 1 : 0;
+            this.permiteDesvioRamalLinha = categoria_sigame_externo == 3 || categoria_sigame_externo == 1;
+            this.permiteDesvioLinhaLinha = categoria_sigame_externo == 3 || categoria_sigame_externo == 2;
+            this.categoria_acesso_porteiro1_diurno = categoria_acesso_porteiro_diurno == 3 || categoria_acesso_porteiro_diurno == 1;
+            this.categoria_acesso_porteiro1_noturno = categoria_acesso_porteiro_noturno == 3 || categoria_acesso_porteiro_noturno == 1;
+            this.categoria_acesso_porteiro2_diurno = categoria_acesso_porteiro_diurno == 3 || categoria_acesso_porteiro_diurno == 2;
+            this.categoria_acesso_porteiro2_noturno = categoria_acesso_porteiro_noturno == 3 || categoria_acesso_porteiro_noturno == 2;
             this.display = this.nome;
             this.nomeString = nomeString == null ? "" : nomeString;
 
@@ -477,8 +477,8 @@ namespace ObroTia.Model
             set
             {
                 this._permiteDesvioRamalLinha = value;
-                this.categoria_sigame_externo = _permiteDesvioLinhaLinha == true && _permiteDesvioRamalLinha == true ? 3 :
-                    (_permiteDesvioLinhaLinha == true ? 2 : ( _permiteDesvioRamalLinha == true ? 1 : 0));
+                this.categoria_sigame_externo = _permiteDesvioLinhaLinha && _permiteDesvioRamalLinha ? 3 :
+                    (_permiteDesvioLinhaLinha ? 2 : ( _permiteDesvioRamalLinha ? 1 : 0));
                 RaisePropertyChanged("permiteDesvioRamalLinha");
             }
         }
@@ -491,8 +491,8 @@ namespace ObroTia.Model
             set
             {
                 this._permiteDesvioLinhaLinha = value;
-                this.categoria_sigame_externo = _permiteDesvioLinhaLinha == true && _permiteDesvioRamalLinha == true ? 3 :
-                    (_permiteDesvioLinhaLinha == true ? 2 : (_permiteDesvioRamalLinha == true ? 1 : 0));
+                this.categoria_sigame_externo = _permiteDesvioLinhaLinha && _permiteDesvioRamalLinha ? 3 :
+                    (_permiteDesvioLinhaLinha ? 2 : (_permiteDesvioRamalLinha ? 1 : 0));
                 RaisePropertyChanged("permiteDesvioLinhaLinha");
             }
         }
@@ -529,16 +529,16 @@ namespace ObroTia.Model
                         var temp = _horaFormatada.Split(' ');
                         temp = temp[1].Split(':');
                         hora_despertador = temp[0] == "12" ? (short)0 : short.Parse(temp[0]);
-                        minuto_despertador = (short)short.Parse(temp[1]);
+                        minuto_despertador = short.Parse(temp[1]);
 
                     }
                     else if (_horaFormatada.Contains("PM"))
                     {
                         var temp = _horaFormatada.Split(' ');
                         temp = temp[1].Split(':');
-                        hora_despertador = temp[0] == "12" ? (short)short.Parse(temp[0])
+                        hora_despertador = temp[0] == "12" ? short.Parse(temp[0])
                             : (short)(short.Parse(temp[0]) + 12);
-                        minuto_despertador = (short)short.Parse(temp[1]);
+                        minuto_despertador = short.Parse(temp[1]);
                     }
                 }
                 else
@@ -569,16 +569,16 @@ namespace ObroTia.Model
                         var temp = _horaFormatadaUltimoDisparo.Split(' ');
                         temp = temp[1].Split(':');
                         hora_ultimo_disparo = temp[0] == "12" ? (short)0 : short.Parse(temp[0]);
-                        minuto_ultimo_disparo = (short)short.Parse(temp[1]);
+                        minuto_ultimo_disparo = short.Parse(temp[1]);
 
                     }
                     else if (_horaFormatadaUltimoDisparo.Contains("PM"))
                     {
                         var temp = _horaFormatadaUltimoDisparo.Split(' ');
                         temp = temp[1].Split(':');
-                        hora_ultimo_disparo = temp[0] == "12" ? (short)short.Parse(temp[0])
+                        hora_ultimo_disparo = temp[0] == "12" ? short.Parse(temp[0])
                             : (short)(short.Parse(temp[0]) + 12);
-                        minuto_ultimo_disparo = (short)short.Parse(temp[1]);
+                        minuto_ultimo_disparo = short.Parse(temp[1]);
                     }
                 }
                 else
@@ -623,8 +623,8 @@ namespace ObroTia.Model
             {
                 this._categoria_acesso_porteiro1_diurno = value;
                 RaisePropertyChanged("categoria_acesso_porteiro1_diurno");
-                this.categoria_acesso_porteiro_diurno = _categoria_acesso_porteiro1_diurno == true && _categoria_acesso_porteiro2_diurno == true ? 3 :
-                    (_categoria_acesso_porteiro2_diurno == true ? 2 : (_categoria_acesso_porteiro1_diurno == true ? 1 : 0));
+                this.categoria_acesso_porteiro_diurno = _categoria_acesso_porteiro1_diurno && _categoria_acesso_porteiro2_diurno ? 3 :
+                    (_categoria_acesso_porteiro2_diurno ? 2 : (_categoria_acesso_porteiro1_diurno ? 1 : 0));
 
             }
         }
@@ -639,8 +639,8 @@ namespace ObroTia.Model
             {
                 this._categoria_acesso_porteiro1_noturno = value;
                 RaisePropertyChanged("categoria_acesso_porteiro1_noturno");
-                this.categoria_acesso_porteiro_noturno = _categoria_acesso_porteiro1_noturno == true && _categoria_acesso_porteiro2_noturno == true ? 3 :
-                    (_categoria_acesso_porteiro2_noturno == true ? 2 : (_categoria_acesso_porteiro1_noturno == true ? 1 : 0));
+                this.categoria_acesso_porteiro_noturno = _categoria_acesso_porteiro1_noturno && _categoria_acesso_porteiro2_noturno ? 3 :
+                    (_categoria_acesso_porteiro2_noturno ? 2 : (_categoria_acesso_porteiro1_noturno ? 1 : 0));
             }
         }
 
@@ -654,8 +654,8 @@ namespace ObroTia.Model
             {
                 this._categoria_acesso_porteiro2_diurno = value;
                 RaisePropertyChanged("categoria_acesso_porteiro2_diurno");
-                this.categoria_acesso_porteiro_diurno = _categoria_acesso_porteiro1_diurno == true && _categoria_acesso_porteiro2_diurno == true ? 3 :
-                    (_categoria_acesso_porteiro2_diurno == true ? 2 : (_categoria_acesso_porteiro1_diurno == true ? 1 : 0));
+                this.categoria_acesso_porteiro_diurno = _categoria_acesso_porteiro1_diurno && _categoria_acesso_porteiro2_diurno ? 3 :
+                    (_categoria_acesso_porteiro2_diurno ? 2 : (_categoria_acesso_porteiro1_diurno ? 1 : 0));
             }
         }
 
@@ -669,8 +669,8 @@ namespace ObroTia.Model
             {
                 this._categoria_acesso_porteiro2_noturno = value;
                 RaisePropertyChanged("categoria_acesso_porteiro2_noturno");
-                this.categoria_acesso_porteiro_noturno = _categoria_acesso_porteiro1_noturno == true && _categoria_acesso_porteiro2_noturno == true ? 3 :
-                    (_categoria_acesso_porteiro2_noturno == true ? 2 : (_categoria_acesso_porteiro1_noturno == true ? 1 : 0));
+                this.categoria_acesso_porteiro_noturno = _categoria_acesso_porteiro1_noturno && _categoria_acesso_porteiro2_noturno ? 3 :
+                    (_categoria_acesso_porteiro2_noturno ? 2 : (_categoria_acesso_porteiro1_noturno ? 1 : 0));
             }
         }
         public int categoria_acesso_porteiro_diurno { get; set; }
@@ -799,7 +799,7 @@ namespace ObroTia.Model
             {
                 this._hotlineImediato = value;
                 RaisePropertyChanged("hotlineImediato");
-                this.hotline_com_retardo = _hotlineImediato == 1 ? true : false;
+                this.hotline_com_retardo = _hotlineImediato == 1;
             }
         }
 
