@@ -107,7 +107,7 @@ namespace ObroTia.Model
             {
                 this._senhaGeral = value;
                 RaisePropertyChanged("senhaGeral");
-                this.senhaGeralPreenchida = (this._senhaGeral.Count() == 3) ? true : false;
+                this.senhaGeralPreenchida = this._senhaGeral.Count() == 3;
             }
         }
         private string _senhaGeral;
@@ -206,7 +206,7 @@ namespace ObroTia.Model
             set
             {
                 this._destino_alarme1 = value;
-                this.destino_alarme1_ehRota = (this._destino_alarme1.tipo == "rota") ? true : false;
+                this.destino_alarme1_ehRota = this._destino_alarme1.tipo == "rota";
                 RaisePropertyChanged("destino_alarme1");
             }
         }
@@ -217,7 +217,7 @@ namespace ObroTia.Model
             set
             {
                 this._destino_alarme2 = value;
-                this.destino_alarme2_ehRota = (this._destino_alarme2.tipo == "rota") ? true : false;
+                this.destino_alarme2_ehRota = this._destino_alarme2.tipo == "rota";
                 RaisePropertyChanged("destino_alarme2");
             }
         }
@@ -285,7 +285,7 @@ namespace ObroTia.Model
             {
                 this._destino_chamada_emergencia = value;
                 RaisePropertyChanged("destino_chamada_emergencia");
-                this.ramal_emergencia_destinoEhRota = (this.destino_chamada_emergencia.tipo == "rota") ? true : false;               
+                this.ramal_emergencia_destinoEhRota = this.destino_chamada_emergencia.tipo == "rota";               
             }
         }
 
@@ -306,7 +306,7 @@ namespace ObroTia.Model
             {
                 this._destino_botao_emergencia = value;
                 RaisePropertyChanged("destino_botao_emergencia");
-                this.emergenciaExternaDestinoEhRota = (this.destino_botao_emergencia.tipo == "rota") ? true : false;               
+                this.emergenciaExternaDestinoEhRota = this.destino_botao_emergencia.tipo == "rota";               
             }
         }
         public string numero_externo_botao_emergencia
