@@ -78,7 +78,7 @@ namespace ObroTia.Model
             for (int i = 0; i < this.tabelaFormat.Count; i++)
             {
                 var val = this.tabelaFormat[i].valor;
-                this.tabela.Add(Convert.ToInt32(val == "" ? 255 : int.Parse(val)));
+                this.tabela.Add(val == "" ? 255 : int.Parse(val));
             }
         }
 
