@@ -243,7 +243,7 @@ namespace ObroTia.ViewModel
                 return false;
             }
 
-            return true; ;
+            return true;
         }
 
         #endregion validação de campos
